@@ -1,0 +1,276 @@
+/// <summary>
+/// Scene-wide scheduler for delayed destruction; an entry can let a GameObject fall to the ground
+/// first, then sink before it is destroyed.
+/// </summary>
+public class DestroyManager : UnityEngine.MonoBehaviour
+{
+    private static DestroyManager instance;
+    [UnityEngine.SerializeField]
+    [ColorBackground(ColorBackground.ColorType.DebugOnly)]
+    private System.Collections.Generic.List<ObjectToDestroy> objects;
+
+    /// <summary>
+    /// Lazily found or created, so the static calls work even if no DestroyManager is placed in the
+    /// scene.
+    /// </summary>
+    private static DestroyManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = UnityEngine.Object.FindObjectOfType<DestroyManager>();
+                if (instance == null)
+                {
+                    instance = new UnityEngine.GameObject("DestroyManager", typeof(DestroyManager)).GetComponent<DestroyManager>();
+                }
+            }
+            return instance;
+        }
+    }
+
+    private void Awake()
+    {
+        if (objects == null)
+        {
+            objects = new System.Collections.Generic.List<ObjectToDestroy>();
+        }
+    }
+
+    /// <summary>
+    /// Calling again for a target already queued replaces its delay and fall flag and restarts its
+    /// timer instead of adding a second entry.
+    /// </summary>
+    public static void Destroy(UnityEngine.Object target, float delay = 0, bool fallOnGround = false)
+    {
+        Instance.DestroyNotStatic(target, delay, fallOnGround);
+    }
+
+    public static void Cancel(UnityEngine.Object target)
+    {
+        Instance.CancelNotStatic(target);
+    }
+
+    public static void RefreshTimer(UnityEngine.Object target)
+    {
+        Instance.RefreshTimerNotStatic(target);
+    }
+
+    /// <summary>
+    /// Restarts the full delay with the fall turned off, so a refreshed object waits in place
+    /// rather than falling again.
+    /// </summary>
+    private void RefreshTimerNotStatic(UnityEngine.Object target)
+    {
+        var o = objects.Find(x =>
+        {
+            return x.target == target;
+        });
+        if (o != null)
+        {
+            o.fallOnGround = false;
+            if (o.coroutine != null)
+            {
+                StopCoroutine(o.coroutine);
+            }
+            o.coroutine = StartCoroutine(DestroyCoroutine(o));
+        }
+    }
+
+    private void CancelNotStatic(UnityEngine.Object target)
+    {
+        var o = objects.Find(x =>
+        {
+            return x.target == target;
+        });
+        if (o != null)
+        {
+            // Assumes the entry's coroutine is still set; an entry is removed before its coroutine
+            // reference is cleared.
+            StopCoroutine(o.coroutine);
+            objects.Remove(o);
+        }
+    }
+
+    private void DestroyNotStatic(UnityEngine.Object target, float delay, bool fallOnGround)
+    {
+        ObjectToDestroy objectToDestroy = objects.Find(o => {
+            return o.target == target;
+        });
+
+        if(objectToDestroy == null)
+        {
+            objectToDestroy = new ObjectToDestroy(target, delay, fallOnGround);
+            objects.Add(objectToDestroy);
+        }
+        else
+        {
+            objectToDestroy.timer = delay;
+            objectToDestroy.fallOnGround = fallOnGround;
+        }
+
+        if(objectToDestroy.coroutine != null)
+        {
+            StopCoroutine(objectToDestroy.coroutine);
+        }
+        objectToDestroy.coroutine = StartCoroutine(DestroyCoroutine(objectToDestroy));
+    }
+
+    /// <summary>
+    /// Waits out the timer, then either sinks a GameObject into the ground or destroys a
+    /// non-GameObject target directly.
+    /// </summary>
+    private System.Collections.IEnumerator DestroyCoroutine(ObjectToDestroy target)
+    {
+        float fallDistance = UnityEngine.Vector3.Distance(target.fallStartPos, target.fallYPos);
+
+        // The fall runs only with a ground point found at construction and a nonzero timer;
+        // otherwise it is a plain wait.
+        if (fallDistance > 0 && target.fallYPos != UnityEngine.Vector3.zero && target.fallOnGround && target.timer != 0)
+        {
+            UnityEngine.Transform targetTransform = (target.target as UnityEngine.GameObject).transform;
+            float timer = 0;
+
+            while (timer < target.timer)
+            {
+                timer += UnityEngine.Time.deltaTime;
+
+                // Grows as t², so a 9.81 gravity and a 4.905 m drop reach the ground at t = 1 s;
+                // Lerp clamps progress above 1, so the object rests there for the rest of the
+                // timer.
+                float progress = -UnityEngine.Physics.gravity.y * timer * timer / fallDistance;
+
+                UnityEngine.Vector3 lerpingPos = UnityEngine.Vector3.Lerp(target.fallStartPos, target.fallYPos, progress);
+                
+                if (targetTransform)
+                {
+                    targetTransform.position = lerpingPos;
+                }
+
+                yield return 0;
+            }
+        }
+        else
+        {
+            yield return new UnityEngine.WaitForSeconds(target.timer);
+        }
+
+        // Removed before the sink starts, so Cancel or RefreshTimer no longer affect a sinking
+        // object.
+        objects.Remove(target);
+
+        UnityEngine.GameObject go = target.target as UnityEngine.GameObject;
+
+        target.coroutine = null;
+
+        if (go != null)
+        {
+            // Untagging keeps tag-based searches from picking up the dying object while it sinks.
+            go.tag = "Untagged";
+
+            Food food = go.GetComponentInChildren<Food>();
+			if (food != null)
+			{
+				// Removing Food stops the corpse from being eaten while it sinks.
+				Destroy(food);
+			}
+			StartCoroutine(GoToGround(target));
+        }
+        else
+        {
+            UnityEngine.Object.Destroy(target.target);
+        }
+    }
+
+    /// <summary>
+    /// Colliders become triggers so the body can pass through the ground; it sinks 2 units at 0.3
+    /// units per second, about 6.7 s.
+    /// </summary>
+    private System.Collections.IEnumerator GoToGround(ObjectToDestroy target)
+    {
+        UnityEngine.Transform tr = (target.target as UnityEngine.GameObject).transform;
+        UnityEngine.Collider[] colliders = tr.GetComponentsInChildren<UnityEngine.Collider>();
+
+        foreach (UnityEngine.Collider c in colliders)
+        {
+            c.isTrigger = true;
+        }
+
+        float t = 0;
+
+        UnityEngine.Vector3 down = UnityEngine.Vector3.down;
+        while (t > -2)
+        {
+            float delta = UnityEngine.Time.deltaTime * 0.3f;
+            if (tr != null)
+            {
+                tr.position += down * delta;
+            }
+            else
+            {
+                // The transform is already gone, so the loop ends at once.
+                t = -2;
+            }
+            t -= delta;
+            yield return 0;
+        }
+
+        UnityEngine.Object.Destroy(target.target);
+    }
+
+    [System.Serializable]
+    public class ObjectToDestroy
+    {
+        [UnityEngine.SerializeField]
+        public float timer = 0;
+        public UnityEngine.Object target;
+        public UnityEngine.Coroutine coroutine;
+        public bool fallOnGround = false;
+        public UnityEngine.Vector3 fallStartPos;
+        public UnityEngine.Vector3 fallYPos;
+
+        /// <summary>
+        /// Casts a sphere of radius 1 from 1 unit above the object, down to 100 units, to find the
+        /// landing point; with no hit, or a hit at the origin, the fall is disabled.
+        /// </summary>
+        public ObjectToDestroy(UnityEngine.Object target, float delay, bool fallOnGround)
+        {
+            this.target = target;
+            this.timer = delay;
+            this.fallOnGround = fallOnGround;
+
+            if (fallOnGround)
+            {
+                UnityEngine.GameObject go = target as UnityEngine.GameObject;
+                if (go != null)
+                {
+                    fallStartPos = go.transform.position;
+                    UnityEngine.Ray cast = new UnityEngine.Ray(fallStartPos + UnityEngine.Vector3.up, UnityEngine.Vector3.down);
+                    UnityEngine.RaycastHit hit;
+
+                    if (UnityEngine.Physics.SphereCast(cast, 1, out hit, 100, GamePrefabs.Prefabs.onDeathFallLayerMask.value, UnityEngine.QueryTriggerInteraction.Ignore))
+                    {
+                        // A hit at the world origin would look like an unset fallYPos, which
+                        // DestroyCoroutine treats as no fall.
+                        if (UnityEngine.Vector3.Distance(hit.point, UnityEngine.Vector3.zero) > 0.1f)
+                        {
+                            fallYPos = hit.point;
+                        }
+                        else
+                        {
+                            fallOnGround = false;
+                        }
+                    }
+                    else
+                    {
+                        fallOnGround = false;
+                    }
+                }
+                else
+                {
+                    fallOnGround = false;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[Prefix("Бар яда", null)]
+[RequiredAbility(typeof(PoisonAttack))]
+public class Venom : StatAbility {
+}
