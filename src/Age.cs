@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MightyAttributes;
 
 /// <summary>
 /// Просто Dataobject с инфой о возрасте.

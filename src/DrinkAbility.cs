@@ -42,6 +42,8 @@ public class DrinkAbility : ActiveAbility, IItemChecker {
 		// QueryTriggerInteraction.Collide lets trigger colliders, such as water volumes, count as
 		// hits.
 		raycasted = Physics.Raycast(ray, out hit, raycastDistance, raycastLayerMask, QueryTriggerInteraction.Collide);
+		// The ray result changes without any activator change, so the state is checked again here.
+		UpdateState();
 	}
 
 	protected override void CheckState ()

@@ -1,5 +1,3 @@
-using FyberPlugin;
-using GameCore;
 using System;
 using System.Linq;
 using UnityEngine;

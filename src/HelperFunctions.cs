@@ -129,4 +129,17 @@ public static class TransformExtensions
         rect.xMax = xMax;
         return rect;
     }
+
+    /// <summary>
+    /// The direct children in sibling order; grandchildren are not included.
+    /// </summary>
+    public static Transform[] Childs(this Transform transform)
+    {
+        Transform[] childs = new Transform[transform.childCount];
+        for (int i = 0; i < childs.Length; i++)
+        {
+            childs[i] = transform.GetChild(i);
+        }
+        return childs;
+    }
 }

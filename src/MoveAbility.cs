@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EvroRa;
 
 [Prefix("Классическое перемещение", "Move")]
 [UsesAnimation(tag = "surfaceMove")]

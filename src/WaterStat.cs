@@ -1,4 +1,3 @@
-using FyberPlugin;
 using UnityEngine;
 
 [TargetRefresh(refreshType = RefreshMask.UpdateOrTimer,preferredRefresh = PassiveAbility.RefreshType.TimedDelay,refreshMin =0f,refreshMax = 3f,refreshTime =0.3f)]

@@ -1,0 +1,7 @@
+public enum LegendPointType
+{
+    Player,
+    Ally,
+    ChildAlly,
+    Boss
+}

@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A shop entry with a preview mannequin of the player.
+/// </summary>
+public class ShopItem : MonoBehaviour
+{
+    public Action<bool> InitializeEvent;
+    public Mannequin mannequin;
+    public Transform mannequinTarget;
+    public new Camera camera;
+    public RawImage skinImage;
+    public bool freezeMannequin;
+    public bool useMannequin = true;
+
+    void Start()
+    {
+        if (useMannequin && Player.Instance != null)
+        {
+            Mannequin.CreateMannequin(this);
+        }
+        InitializeEvent?.Invoke(mannequin != null);
+    }
+}

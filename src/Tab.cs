@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// A shop tab; one not bought yet is offered for its price.
+/// </summary>
+public class Tab : MonoBehaviour
+{
+    public int price;
+    public bool bought;
+    public bool show = true;
+    public GameObject content;
+
+    public void Buy()
+    {
+        bought = true;
+    }
+}

@@ -1,0 +1,40 @@
+// Part of the plain stand-in for the Unity engine API (no Unity required).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>Player preferences kept in memory for the life of the process.</summary>
+    public static class PlayerPrefs
+    {
+        private static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        }
+
+        public static void SetInt(string key, int value) => Values[key] = value;
+
+        public static float GetFloat(string key, float defaultValue = 0f)
+        {
+            return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+        }
+
+        public static void SetFloat(string key, float value) => Values[key] = value;
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+        }
+
+        public static void SetString(string key, string value) => Values[key] = value;
+
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void DeleteKey(string key) => Values.Remove(key);
+        public static void DeleteAll() => Values.Clear();
+
+        public static void Save()
+        {
+        }
+    }
+}
