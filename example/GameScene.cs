@@ -105,21 +105,21 @@ public class GameScene
 
         EatAbility eat = Ability<EatAbility>(player, "Eat");
         eat.trigger = Trigger(eat.transform, new Vector3(0f, 0.5f, 0.8f), new Vector3(0.6f, 1f, 0.6f));
-        eat.button = eatButton = Button("EatButton", eat.Act);
+        eat.button = eatButton = Button("EatButton", canvas, eat.Act);
 
         DrinkAbility drink = Ability<DrinkAbility>(player, "Drink");
         drink.transform.localPosition = new Vector3(0f, 0.5f, 0.8f);
         drink.trigger = eat.trigger;
         drink.raycastLayerMask = LayerMask.GetMask("Water");
-        drink.button = drinkButton = Button("DrinkButton", drink.Act);
+        drink.button = drinkButton = Button("DrinkButton", canvas, drink.Act);
 
         JumpAbility jump = Ability<JumpAbility>(player, "Jump");
-        jump.button = jumpButton = Button("JumpButton", jump.Act);
+        jump.button = jumpButton = Button("JumpButton", canvas, jump.Act);
 
         SprintAbility sprint = Ability<SprintAbility>(player, "Sprint");
         sprint.perLevelSpeedMultipliers = new[] { 1.5f, 1.75f, 2f };
         sprint.enduranceDecrease = 20f;
-        sprint.button = sprintButton = Button("SprintButton", sprint.Enable);
+        sprint.button = sprintButton = Button("SprintButton", canvas, sprint.Enable);
         sprint.forwardButton = forwardButton = Node("ForwardButton", canvas).AddComponent<ControlsButton>();
     }
 
@@ -162,13 +162,6 @@ public class GameScene
         return container;
     }
 
-    Button Button(string name, UnityAction onClick)
-    {
-        Button button = Node(name, canvas).AddComponent<Button>();
-        button.onClick.AddListener(onClick);
-        return button;
-    }
-
     // Scene-building helpers, shared with the tests that build their own scenes.
 
     public static GameObject Node(string name, Transform parent = null, Vector3 localPosition = default(Vector3))
@@ -206,6 +199,14 @@ public class GameScene
     {
         BoxCollider box = Box("Trigger", parent, localPosition, size, true);
         return box.gameObject.AddComponent<PlayerTriggerCollider>();
+    }
+
+    /// <summary>A button wired to its ability's method, as the scene wires it.</summary>
+    public static Button Button(string name, Transform parent, UnityAction onClick)
+    {
+        Button button = Node(name, parent).AddComponent<Button>();
+        button.onClick.AddListener(onClick);
+        return button;
     }
 
     /// <summary>A pointer click, as a player's finger gives it.</summary>

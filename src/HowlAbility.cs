@@ -12,6 +12,7 @@ public class HowlAbility : ActiveAbility
         base.AbilityStart();
         endurance = GetAbility<Endurance>();
         move = GetAbility<MoveAbility>();
+        AddActivator(this);
     }
 
     public override void Act() 

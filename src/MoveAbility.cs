@@ -77,15 +77,6 @@ public class MoveAbility : BaseMoveAbility
         }
     }
 
-    public override void Act()
-    {
-        base.Act();
-        // Backward input is scaled by maxMoveBackSpeed, e.g. -1 becomes -0.3.
-        if (moveDirection.z < 0f) moveDirection.z *= maxMoveBackSpeed;
-        // Caps diagonal input at length 1 so it is not faster than straight input.
-        if (moveDirection.magnitude > 1f) moveDirection.Normalize();
-    }
-
     protected override void UpdateAnimator()
     {
         base.UpdateAnimator();
@@ -97,6 +88,10 @@ public class MoveAbility : BaseMoveAbility
 
     protected override void Move()
     {
+        // Backward input is scaled by maxMoveBackSpeed, e.g. -1 becomes -0.3.
+        if (moveDirection.z < 0f) moveDirection.z *= maxMoveBackSpeed;
+        // Caps diagonal input at length 1 so it is not faster than straight input.
+        if (moveDirection.magnitude > 1f) moveDirection.Normalize();
         // Forward projected to the ground plane, so slope tilt does not slow or lift the motion.
         totalVelocity = (animal.animalTransform.forward).XZ().normalized * moveDirection.z * moveSpeed * speedMultiplier;
 

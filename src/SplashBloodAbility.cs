@@ -9,7 +9,6 @@ public class SplashBloodAbility : Ability {
         // stays null and the guards below do nothing.
         if (GamePrefabs.Prefabs.useBlood) {
             health = GetAbility<Health>();
-            health.Damaged += OnDamage;
         } else
             AddDeactivator(this);
         base.AbilityStart();
