@@ -10,12 +10,8 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         /// <summary>Current value of the axis; 0 for an axis never set.</summary>
         public static float GetAxis(string name) => Axes.TryGetValue(name, out float v) ? v : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
 
         public static void SetAxis(string name, float value) => Axes[name] = value;
-        public static void SetAxisZero(string name) => Axes[name] = 0f;
-        public static void SetAxisPositive(string name) => Axes[name] = 1f;
-        public static void SetAxisNegative(string name) => Axes[name] = -1f;
 
         /// <summary>Clears every axis (used between tests).</summary>
         public static void ResetAll() => Axes.Clear();

@@ -47,12 +47,4 @@ namespace UnityEngine
         VelocityChange = 2,
     }
 
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSave = 52,
-    }
 }

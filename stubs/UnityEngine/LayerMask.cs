@@ -46,19 +46,6 @@ namespace UnityEngine
             return -1;
         }
 
-        /// <summary>Name of a layer, or an empty string for an unnamed layer.</summary>
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> pair in Layers)
-            {
-                if (pair.Value == layer)
-                {
-                    return pair.Key;
-                }
-            }
-            return "";
-        }
-
         public static int GetMask(params string[] layerNames)
         {
             if (layerNames == null)

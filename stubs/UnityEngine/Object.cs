@@ -56,8 +56,6 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj) { if (Alive(obj)) Host.DestroyNow(obj); }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;

@@ -20,21 +20,12 @@ namespace UnityEngine
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
         public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { floats[id] = value; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
         public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
-        public void SetBool(int id, bool value) { bools[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
         public int GetInteger(int id) { int v; return ints.TryGetValue(id, out v) ? v : 0; }
         public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { ints[id] = value; }
         public void SetTrigger(string name) { triggers.Add(StringToHash(name)); }
-        public void SetTrigger(int id) { triggers.Add(id); }
-        public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
 
-        /// <summary>Whether the trigger was set (and not reset) since the start.</summary>
-        public bool GetTrigger(string name) { return triggers.Contains(StringToHash(name)); }
     }
 
     public class Material : Object
@@ -54,7 +45,6 @@ namespace UnityEngine
 
     public abstract class Renderer : Component
     {
-        public bool enabled = true;
         public Material[] sharedMaterials = new Material[0];
         bool instanced;
 
@@ -85,11 +75,6 @@ namespace UnityEngine
             set { sharedMaterial = value; }
         }
 
-        public Material[] materials
-        {
-            get { return sharedMaterials; }
-            set { sharedMaterials = value; }
-        }
     }
 
     public class MeshRenderer : Renderer { }
@@ -100,15 +85,6 @@ namespace UnityEngine
     {
         public int width, height;
         public FilterMode filterMode;
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public class RenderTexture : Texture
@@ -125,7 +101,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture;
     }
 
     public class Camera : Behaviour
@@ -150,10 +125,6 @@ namespace UnityEngine
     {
         public float length { get; private set; }
 
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { objectName = name, length = (float)lengthSamples / frequency };
-        }
     }
 
     public class AudioSource : Behaviour
@@ -166,6 +137,5 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
         public void UnPause() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 }
