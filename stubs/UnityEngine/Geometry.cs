@@ -1,6 +1,5 @@
 // Part of the plain stand-in for the Unity engine API (no Unity required).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -37,11 +36,6 @@ namespace UnityEngine
         public bool Equals(Color other) => r == other.r && g == other.g && b == other.b && a == other.a;
         public override bool Equals(object other) => other is Color c && Equals(c);
         public override int GetHashCode() => r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 
     [Serializable]
@@ -97,11 +91,6 @@ namespace UnityEngine
         {
             get => m_YMin + m_Height;
             set => m_Height = value - m_YMin;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
         }
     }
 
@@ -185,11 +174,6 @@ namespace UnityEngine
             distance = (float)Math.Max(tMin, 0.0);
             return true;
         }
-
-        public override string ToString()
-        {
-            return "Center: " + m_Center + ", Extents: " + m_Extents;
-        }
     }
 
     public struct Ray
@@ -207,8 +191,6 @@ namespace UnityEngine
         public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
 
         public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
-
-        public override string ToString() => "Origin: " + m_Origin + ", Dir: " + m_Direction;
     }
 
     [Serializable]

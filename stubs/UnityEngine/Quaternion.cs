@@ -1,6 +1,5 @@
 // Part of the plain stand-in for the Unity engine API (no Unity required).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -272,11 +271,6 @@ namespace UnityEngine
                 (float)(wa * a.y + wb * b.y),
                 (float)(wa * a.z + wb * b.z),
                 (float)(wa * a.w + wb * b.w)).normalized;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 }
