@@ -27,7 +27,7 @@ public class Health : StatAbility {
     }
 
     /// <summary>
-    /// Clears the deactivators that Die added, makes the body dynamic again and unfreezes position, but keeps rotation frozen.
+    /// Clears the deactivators that Die added and unfreezes position, but keeps rotation frozen.
     /// </summary>
     public void Resurrect() {
         foreach (var item in animal.animators) {
