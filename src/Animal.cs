@@ -308,9 +308,9 @@ public class Animal : MonoBehaviour
     {
         if (GameManager.balanceSheetId == null)
             return;
-        // The sheet name is the object name without " (Clone)" plus "Abilities". Rows are matched
+        // The sheet name is the object name without "(Clone)" plus "Abilities". Rows are matched
         // to abilities by GameObject name.
-        CloudAbilitiesData[] cloudAbilitiesData = GoogleDataLoader.ReadSheet<CloudAbilitiesData>(GameManager.balanceSheetId, name.Replace(" (Clone)", string.Empty) + "Abilities");
+        CloudAbilitiesData[] cloudAbilitiesData = GoogleDataLoader.ReadSheet<CloudAbilitiesData>(GameManager.balanceSheetId, name.Replace("(Clone)", string.Empty) + "Abilities");
         if(cloudAbilitiesData == null)
         {
             Debug.Log("Ошибка загрузки абилок из облака");

@@ -13,13 +13,10 @@ public class BreakAbility : Ability {
 	public override void AbilityStart() {
 		animal.collisionCheckers.Add(this);
 		attackAbility = GetAbility<AttackAbility>();
-		// Subscribing here and again in OnActivate can add OnAttack twice, which then breaks each
-		// object twice per attack.
-		if (breakOnAttack && attackAbility != null)
-			attackAbility.Attack += OnAttack;
 		
 		
 		longJump = GetAbility<LongJumpAbility>();
+		base.AbilityStart();
 	}
 	
 	protected override void OnActivate ()

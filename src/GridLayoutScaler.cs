@@ -52,7 +52,7 @@ public class GridLayoutScaler : MonoBehaviour {
 				if (csx > 0)
 						layoutGroup.spacing = new Vector2 (csx * (cwn / cw), csy);
 
-				layoutGroup.cellSize = new Vector2 (cwn, ch);
+				layoutGroup.cellSize = new Vector2 (cwn, chn);
 			}
 		}
 

@@ -24,9 +24,9 @@ public class PeacefulAbility : PassiveAbility
     {
         base.Act();
 
-        // At full health the bot stays where it is with the chance 1 - standPossibility;
+        // At full health the bot stays where it is with the chance standPossibility;
         // otherwise, or when hurt, it heads to a manager-chosen point.
-        if(Random.value > standPossibility  &&  health.Value == health.maxValue)
+        if(Random.value < standPossibility  &&  health.Value == health.maxValue)
         {
             pathFinder.SetTarget(this, animal.animalTransform);
         }

@@ -19,9 +19,8 @@ public class SpawnAlliesAbility : ActiveAbility {
     }
     protected override void Update() {
         base.Update();
-        // The button is offered only when the bar is full and the pack is not over its limit. Note
-        // the test is "<=", so one more ally can still come when spawned equals MaxAllies.
-        if (spawnStat.Value == spawnStat.maxValue && sizeOfPackAbility.spawned <= sizeOfPackAbility.MaxAllies)
+        // The button is offered only when the bar is full and the pack is below its limit.
+        if (spawnStat.Value == spawnStat.maxValue && sizeOfPackAbility.spawned < sizeOfPackAbility.MaxAllies)
             AddActivator(this);
         else
             RemoveActivator(this);
@@ -42,7 +41,7 @@ public class SpawnAlliesAbility : ActiveAbility {
     /// </summary>
     public override void AnimalOnTriggerStay(Collider col) {
         AlliesSpawner spawner = col.GetComponent<AlliesSpawner>();
-        if (spawner != null && spawner.parentAnimal == animal && sizeOfPackAbility.spawned <= sizeOfPackAbility.MaxAllies) {
+        if (spawner != null && spawner.parentAnimal == animal && sizeOfPackAbility.spawned < sizeOfPackAbility.MaxAllies) {
             spawner.currentProgress += Time.deltaTime * 0.1f;
             UIController.Instance.ShowProgress(buttonSprite, spawner.currentProgress);
             if (spawner.currentProgress >= 1f) {

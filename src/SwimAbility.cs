@@ -75,9 +75,7 @@ public class SwimAbility : BaseMoveAbility, IItemChecker {
         else {
             dir = animal.animalTransform.forward.XZ().normalized;
         }
-        // moveSpeed is applied both in currentSwimSpeed and here, so forward velocity grows with
-        // the square of moveSpeed.
-        localVelocity = dir * currentSwimSpeed * moveSpeed;
+        localVelocity = dir * currentSwimSpeed;
 
         Vector3 upDown = vecUp * moveDirection.y * moveSpeed;
         Vector3 finalVelocity = (localVelocity + upDown) * speedMultiplier;

@@ -72,6 +72,17 @@ public class PlayerAbilityTests : SceneTest
         Assert.Equal(90f, Hp(wolf));
         Assert.Equal(100f, Hp(friend));
         Assert.True(crate == null);
+
+        // After a death and a resurrection one attack still breaks once: 10 of a strength of 15.
+        Health health = s.player.GetAbility<Health>();
+        health.ApplyDamage(null, "test", 500f, true);
+        health.Resurrect();
+        crate = GameScene.Box("Crate", null, new Vector3(0f, 0.5f, 1.5f), Vector3.one * 0.4f, false).gameObject.AddComponent<Breakeable>();
+        crate.strength = 15f;
+        Run(0.5f);
+        GameScene.Click(s.player.GetAbility<AttackAbility>().button);
+        Run(0.1f);
+        Assert.Equal(5f, crate.strength);
     }
 
     // 14. Super attack (damage to the other side in the trigger, endurance cost, cooldown by level, Kill on a lethal hit).
@@ -121,7 +132,7 @@ public class PlayerAbilityTests : SceneTest
             AllyHealthAbility health = Add<AllyHealthAbility>(sc);
             health.baseHealth = 100f; health.perLevelBonus = 20f; health.level = 3;
             SizeOfPackAbility pack = Add<SizeOfPackAbility>(sc);
-            pack.additionalAllies = 0; pack.perLevelBonus = 0;
+            pack.additionalAllies = 1; pack.perLevelBonus = 0;
             // Only the player's body stands in it, not its eat trigger in front.
             GameObject spawner = GameScene.Box("Spawner", null, Vector3.zero, new Vector3(0.8f, 2f, 0.8f), true).gameObject;
             spawn.spawnerPrefab = Host.MakePrefab(spawner).AddComponent<AlliesSpawner>();
@@ -305,6 +316,7 @@ public class PlayerAbilityTests : SceneTest
         GameScene s = GameScene.Load(sc =>
         {
             sc.player.useCloudData = true;
+            sc.player.name = "Player(Clone)"; // as the engine names a spawned copy
             wolf = Enemy(new Vector3(5f, 0f, -5f));
             wolf.useCloudData = true;
             wolf.GetComponentInChildren<Health>().perLevelBonus = 7f;

@@ -123,10 +123,11 @@ public class PlayerMoveTests : SceneTest
         Assert.False(swim.active);
         Hold("Vertical", 1f, () => swim.active);
         Assert.True(!move.active && !P.useGravity);
-        float z = Pos.z;
         Axis("Forward", 1f);
         Run(1f);
-        Assert.InRange(Pos.z - z, 1f, 2.2f);
+        float z = Pos.z;
+        Run(1f);
+        Near(1f, Pos.z - z, 0.05f); // moveSpeed 2 × the halved forward axis
         Hold("Forward", 1f, () => !swim.active, 4f);
         Assert.True(move.active && P.useGravity && Pos.z > 7f);
     }

@@ -147,7 +147,7 @@ public class ShopTests : SceneTest
             grid.spacing = new Vector2(10f, 10f);
             row.AddComponent<GridLayoutScaler>();
         });
-        Assert.Equal(new[] { 75f, 7.5f }, new[] { grid.cellSize.x, grid.spacing.x });
+        Assert.Equal(new[] { 75f, 75f, 7.5f }, new[] { grid.cellSize.x, grid.cellSize.y, grid.spacing.x });
     }
 
     static InterfaceElements Layout(InterfaceTypes type, GameObject root, params BarAbility[] bars) =>

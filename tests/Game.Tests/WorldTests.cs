@@ -49,11 +49,13 @@ public class WorldTests : SceneTest
     {
         GameScene.Load();
         BotManager.BotArea meadow = Object.FindObjectOfType<BotManager>().areas[0];
-        meadow.prefabs[0].GetComponentInChildren<PeacefulAbility>().standPossibility = 0f;
+        meadow.prefabs[0].GetComponentInChildren<PeacefulAbility>().standPossibility = 1f;
         Run(3f);
         Bot deer = Assert.Single(meadow.bots);
         Vector3 start = deer.transform.position;
         Assert.Contains(meadow.pointsContainer.Childs(), p => p.position == start);
+        Run(6f); // standPossibility 1: it stands at every choice while its health is full
+        Assert.Equal(start, deer.transform.position);
 
         deer.GetAbility<Health>().ApplyDamage(null, "bite", 10f, true);
         Run(3f);
