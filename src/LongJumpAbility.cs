@@ -32,7 +32,7 @@ public class LongJumpAbility : PassiveAbility
     public void Jump()
     {
         // Only from the ground, and only when nothing but itself holds it off.
-        if (!active && deactivators.Count == 1 && deactivators[0] == this && animal.rb.position.y <= 0.05f)
+        if (!active && deactivators.Count == 1 && deactivators[0] == this && OnGround())
         {
             RemoveDeactivator(this);
         }
@@ -64,9 +64,15 @@ public class LongJumpAbility : PassiveAbility
     {
         base.Act();
         // The first 0.2 s are ignored, while the animal is still taking off.
-        if (Time.time - jumpTime >= 0.2f && animal.rb.position.y <= 0.05f && animal.rb.velocity.y <= 0f)
+        if (Time.time - jumpTime >= 0.2f && OnGround() && animal.rb.velocity.y <= 0f)
         {
             AddDeactivator(this);
         }
+    }
+
+    // Ground within 0.05 under the feet, by a short ray down cast as MoveAbility's rotateToGround casts.
+    bool OnGround()
+    {
+        return Physics.Raycast(new Ray(animal.rb.position + Vector3.up * 0.2f, Vector3.down), out RaycastHit hit, 0.25f, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore);
     }
 }

@@ -130,7 +130,7 @@ public class Mannequin : Animal
             if (abilitiesList[i] is CustomizeAbillity && abilitiesList[i].gameObject.activeSelf)
             {
                 abilitiesList[i].animal = this;
-                if (mainCustomize == null) mainCustomize = (CustomizeAbillity)abilitiesList[i];
+                if (mainCustomize == null && abilitiesList[i] is CustomizeMaterialAbility) mainCustomize = (CustomizeAbillity)abilitiesList[i];
                 // Active customization abilities are kept, and i-- re-checks the element shifted
                 // into this slot.
                 abilitiesList.RemoveAt(i);

@@ -13,5 +13,6 @@ public class Tab : MonoBehaviour
     public void Buy()
     {
         bought = true;
+        ShopController.Instance.SelectTab(ShopController.Instance.tabs.IndexOf(this));
     }
 }

@@ -1,6 +1,7 @@
 // Part of the plain stand-in for the Unity engine: plain physics. Rigidbodies are integrated each
-// fixed step with a flat floor at y = 0 (for the pivot), colliders are world axis-aligned boxes,
-// overlaps send trigger and collision messages as Unity does, and raycasts test those boxes.
+// fixed step and land (by the pivot) on a floor at y = 0 or on the top of a solid box under them,
+// colliders are world axis-aligned boxes, overlaps send trigger and collision messages as Unity
+// does, and raycasts test those boxes.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,9 +36,10 @@ namespace UnityEngine
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 rb.velocity = rb.Constrain(rb.velocity);
                 Vector3 p = rb.transform.position + rb.velocity * dt;
-                if (p.y < 0f)
+                float floor = Floor(rb, p);
+                if (p.y < floor)
                 {
-                    p.y = 0f;
+                    p.y = floor;
                     if (rb.velocity.y < 0f) rb.velocity = new Vector3(rb.velocity.x, 0f, rb.velocity.z);
                 }
                 rb.transform.position = p;
@@ -74,6 +76,20 @@ namespace UnityEngine
                     Send(c, "Exit");
                 }
             }
+        }
+
+        /// <summary>The floor at y = 0, or the top of a solid box under the pivot that it has
+        /// not sunk below.</summary>
+        static float Floor(Rigidbody rb, Vector3 p)
+        {
+            float floor = 0f, y = rb.transform.position.y + 1e-3f;
+            foreach (Collider c in Active())
+            {
+                Bounds b = c.bounds;
+                if (!c.isTrigger && b.max.y > floor && b.max.y <= y && p.x >= b.min.x && p.x <= b.max.x
+                    && p.z >= b.min.z && p.z <= b.max.z && c.attachedRigidbody != rb) floor = b.max.y;
+            }
+            return floor;
         }
 
         static long Key(Collider a, Collider b)

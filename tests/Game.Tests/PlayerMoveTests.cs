@@ -159,15 +159,17 @@ public class PlayerMoveTests : SceneTest
             GameScene.Ability<BreakAbility>(s.player);
             GameScene.Ability<FlightDistanceAbility>(s.player).currentDistance = 1f;
             GameScene.Ability<FatigueAbility>(s.player).currentFatigue = 30f;
-            fence = GameScene.Box("Fence", null, new Vector3(0f, 1f, 3f), new Vector3(2f, 2f, 0.5f), false).gameObject.AddComponent<Breakeable>();
-            crate = GameScene.Box("Crate", null, new Vector3(0f, 1f, -0.8f), new Vector3(1f, 2f, 1f), false).gameObject.AddComponent<Breakeable>();
-        });
+            GameScene.Box("Hill", null, new Vector3(0f, 0.5f, 10f), new Vector3(10f, 1f, 40f), false); // raised ground, top at 1
+            fence = GameScene.Box("Fence", null, new Vector3(0f, 2f, 3f), new Vector3(2f, 2f, 0.5f), false).gameObject.AddComponent<Breakeable>();
+            crate = GameScene.Box("Crate", null, new Vector3(0f, 2f, -0.8f), new Vector3(1f, 2f, 1f), false).gameObject.AddComponent<Breakeable>();
+        }, Vector3.up);
         GameScene.Click(button);
         Assert.True(jump.active && !Get<MoveAbility>().active);
         Near(70f, Get<Endurance>().Value, 0.001f);
         Run(1.5f);
         Assert.True(!jump.active && Get<MoveAbility>().active);
         Assert.InRange(Pos.z, 18f, 23f); // jumpLength 10 × (1 + distance 1)
+        Assert.Equal(1f, Pos.y);
         Assert.True(fence == null);
         Assert.True(crate != null); // touched while standing, not in a long jump
     }

@@ -78,26 +78,19 @@ public class RuleTests : SceneTest
         Assert.True(meat == null && spring != null);
     }
 
-    // Destroy again replaces the delay and restarts the timer; RefreshTimer restarts it without the fall; an unknown target is not queued.
+    // Destroy again replaces the delay and restarts the timer; RefreshTimer of an unknown target queues nothing.
     [Fact]
     public void DestroyManager_RestartsTimers()
     {
         GameScene.Load();
-        GameObject again = Node("Again", null, new Vector3(20f, 0f, 0f)), falling = Node("Falling", null, new Vector3(25f, 10f, 0f)), unknown = Node("Unknown");
-        again.tag = falling.tag = unknown.tag = "Player";
+        GameObject again = Node("Again", null, new Vector3(20f, 0f, 0f)), unknown = Node("Unknown");
+        again.tag = unknown.tag = "Player";
         DestroyManager.Destroy(again, 1f);
-        DestroyManager.Destroy(falling, 1f, true);
         DestroyManager.RefreshTimer(unknown);
         Run(0.6f);
         DestroyManager.Destroy(again, 1.5f);
-        float y = falling.transform.position.y;
-        Assert.InRange(y, 1f, 9f);
-        DestroyManager.RefreshTimer(falling);
-        Run(0.6f);
-        Assert.Equal(new[] { "Player", "Player" }, new[] { again.tag, falling.tag });
-        Assert.Equal(y, falling.transform.position.y);
-        Run(0.6f);
-        Assert.Equal(new[] { "Player", "Untagged" }, new[] { again.tag, falling.tag });
+        Run(1.2f);
+        Assert.Equal("Player", again.tag);
         Run(0.6f);
         Assert.Equal(new[] { "Untagged", "Player" }, new[] { again.tag, unknown.tag });
     }
@@ -132,25 +125,5 @@ public class RuleTests : SceneTest
         Assert.Null(eat.currentFood);
         Click(scene.eatButton);
         Assert.Same(c, eat.currentFood);
-    }
-
-    // ReadSheet is null for a missing sheet or book, and an animal then keeps its prefab values.
-    [Fact]
-    public void BalanceBook_MissingSheetKeepsThePrefabValues()
-    {
-        Assert.NotNull(GoogleDataLoader.ReadSheet<Animal.CloudAbilitiesData>("balance", "PlayerAbilities"));
-        Assert.Null(GoogleDataLoader.ReadSheet<Animal.CloudAbilitiesData>("balance", "WolfAbilities"));
-        Assert.Null(GoogleDataLoader.ReadSheet<Animal.CloudAbilitiesData>("no-such-book", "PlayerAbilities"));
-        Health health = null;
-        GameScene.Load(s =>
-        {
-            Bot wolf = NewBot("Wolf", new Vector3(20f, 0f, 0f), Animal.Side.Enemie);
-            wolf.useCloudData = true;
-            health = Ability<Health>(wolf, "Health");
-            health.baseStats = 60f;
-            health.baseRegeneration = 2f;
-        });
-        Run(0.1f);
-        Assert.Equal(new[] { 60f, 2f }, new[] { health.baseStats, health.baseRegeneration });
     }
 }

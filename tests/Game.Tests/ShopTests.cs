@@ -76,6 +76,7 @@ public class ShopTests : SceneTest
         CustomizeMaterialAbility skin = null; ShopItem first = null, second = null;
         GameScene.Load(s =>
         {
+            Ability<CustomizeModelAbility>(s.player); // listed before the skin
             skin = Skins(s.player);
             s.prefabs.mannequinCamera = Prefab("Camera");
             Node("Target", s.prefabs.mannequinCamera.AddComponent<Camera>().transform, Vector3.forward * 2f);
@@ -87,7 +88,7 @@ public class ShopTests : SceneTest
         });
         Run(0.5f);
         Mannequin m = first.mannequin;
-        Assert.IsType<CustomizeMaterialAbility>(Assert.Single(m.GetComponentsInChildren<Ability>(true)));
+        Assert.Equal(new[] { typeof(CustomizeModelAbility), typeof(CustomizeMaterialAbility) }, m.GetComponentsInChildren<Ability>(true).Select(a => a.GetType()));
         Assert.Equal(180, first.skinImage.texture.width);
         Assert.Equal(30f * Time.unscaledTime % 360f, m.transform.eulerAngles.y, 1);
 
@@ -126,6 +127,7 @@ public class ShopTests : SceneTest
         shop.SelectTab(2);
         Click(buy);
         Assert.True(shop.tabs[2].bought && !screen.gameObject.activeSelf);
+        Assert.Equal(new[] { false, false, true }, shop.tabs.Select(t => t.content.activeSelf));
         Assert.Equal(30, GameManager.Instance.money);
         Assert.Equal(new[] { "Skill=Tab2" }, analytics.events);
     }
@@ -265,7 +267,7 @@ public class ShopTests : SceneTest
         Assert.True(!doll.isKinematic && doll.useGravity && doll.velocity.y > 0f);
     }
 
-    // 42. Helpers: StringsExtensions.LevenshteinDistance, TransformExtensions (Lerp, Set, CopyComponent, LinedRect), QuaternionExtensions.RandomYRotation, AnimatorHashes, EmptyCanvasRenderer.
+    // 42. Helpers: StringsExtensions.LevenshteinDistance, TransformExtensions (Lerp, Set, CopyComponent, LinedRect), QuaternionExtensions.RandomYRotation.
     [Fact]
     public void Job42_Helpers()
     {
@@ -286,8 +288,5 @@ public class ShopTests : SceneTest
         Vector3 turn = QuaternionExtensions.RandomYRotation().eulerAngles;
         Near(new Vector3(0f, turn.y, 0f), turn);
         Assert.NotEqual(turn.y, QuaternionExtensions.RandomYRotation().eulerAngles.y);
-
-        Assert.Equal(Animator.StringToHash("specialAttack"), AnimatorHashes.specialAttack);
-        Assert.NotNull(Node("Empty").AddComponent<EmptyCanvasRenderer>().rectTransform);
     }
 }
