@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -16,22 +15,16 @@ public class PathFindAbility : PassiveAbility
     public GraphMask graphMask;
     public bool TargetReached { get; private set; }
 
-    Object targetSource;
-    HashSet<string> availableTags = new HashSet<string>();
-
     public void SetTarget(Object source, Transform target)
     {
-        targetSource = source;
         this.target = target;
     }
 
     /// <summary>
-    /// Only records which tags may be crossed; with no navigation mesh nothing is routed by them.
+    /// With no navigation mesh nothing is routed by tags, so there is nothing to record.
     /// </summary>
     public void SetTagAvailability(string tag, bool available)
     {
-        if (available) availableTags.Add(tag);
-        else availableTags.Remove(tag);
     }
 
     public override void Act()

@@ -38,6 +38,7 @@ public class PeacefulAbility : PassiveAbility
 
     void Update()
     {
+        if (!active) return;
         // Once hurt, a new flee point is chosen only when the current one has been reached, so the
         // target is not reset every frame.
         if(!scared  ||  pathFinder.TargetReached)

@@ -36,9 +36,16 @@ public class WorldTests : SceneTest
         Ab<MoveAbility>(boss).moveSpeed = 3f;
         Ab<PathFindAbility>(boss);
         Ab<AgressiveAbility>(boss);
-        Ab<AttackAbility>(boss);
+        Bite(boss);
         Ab<BossAbility>(boss).letGoRadius = 5f;
         return boss;
+    }
+
+    /// <summary>The bot's attack, reaching just ahead of it.</summary>
+    static void Bite(Bot bot)
+    {
+        AttackAbility attack = Ab<AttackAbility>(bot);
+        attack.trigger = GameScene.Trigger(attack.transform, new Vector3(0f, 0.5f, 1f), new Vector3(1f, 1f, 1.5f));
     }
 
     static float Flat(Vector3 a, Vector3 b) => Vector2.Distance(new Vector2(a.x, a.z), new Vector2(b.x, b.z));
@@ -69,12 +76,13 @@ public class WorldTests : SceneTest
     public void Job24_NeutralTurnsAggressiveForGood()
     {
         Bot boar = null;
-        GameScene.Load(s =>
+        Player player = GameScene.Load(s =>
         {
             boar = Critter("Boar", new Vector3(5f, 0f, -5f));
             Ab<AgressiveAbility>(boar);
             Ab<NeutralAbility>(boar);
-        });
+            Bite(boar);
+        }).player;
         Run(1f);
         PeacefulAbility peaceful = boar.GetAbility<PeacefulAbility>();
         AgressiveAbility angry = boar.GetAbility<AgressiveAbility>();
@@ -87,6 +95,10 @@ public class WorldTests : SceneTest
         Run(3f);
         Assert.False(peaceful.active);
         Assert.True(angry.active);
+        Run(4f); // it comes after the player and bites
+        Assert.True(angry.activated);
+        Assert.True(Flat(boar.transform.position, player.transform.position) < 2f);
+        Assert.True(player.GetAbility<Health>().Value < 90f);
     }
 
     // 25 Boss walks back to its start when idle and beyond letGoRadius (BossAbility)
@@ -94,20 +106,21 @@ public class WorldTests : SceneTest
     public void Job25_BossWalksHome()
     {
         Bot boss = null;
-        Vector3 start = new Vector3(-5f, 0f, -10f), away = new Vector3(-5f, 0f, -20f);
-        GameScene.Load(s =>
+        Vector3 start = new Vector3(8f, 0f, -6f);
+        Player player = GameScene.Load(s =>
         {
             GameScene.Node("MapCamera").AddComponent<MapController>();
+            Object.FindObjectOfType<BotManager>().areas.Clear();
             boss = Boss(start);
-        });
-        Run(0.5f);
-        boss.GetAbility<AgressiveAbility>().activated = true;
-        boss.transform.position = away;
-        Run(3f);
-        Assert.Equal(away, boss.transform.position);
+        }).player;
+        AgressiveAbility angry = boss.GetAbility<AgressiveAbility>();
+        Run(5f); // the player, 10 m off, is within its chaseRadius
+        Assert.True(angry.activated);
+        Assert.True(Flat(boss.transform.position, player.transform.position) < 2f);
 
-        boss.GetAbility<AgressiveAbility>().activated = false;
-        Run(8f);
+        player.transform.position = new Vector3(0f, 0f, 40f); // got away
+        Run(10f);
+        Assert.False(angry.activated);
         Assert.True(Flat(boss.transform.position, start) < 1.5f);
     }
 
@@ -167,6 +180,9 @@ public class WorldTests : SceneTest
         Assert.True(Flat(mother.transform.position, child.transform.position) < 2f);
         Assert.False(mother.GetAbility<PeacefulAbility>().active);
         Assert.False(child.GetAbility<PeacefulAbility>().active);
+        mother.GetAbility<Health>().ApplyDamage(null, "bite", 10f, true);
+        Run(5f); // hurt, it stays by its child
+        Assert.True(Flat(mother.transform.position, child.transform.position) < 2f);
     }
 
     // 28 Enemy health bars in the AngryAnimal mode (HealthBarAbility)
