@@ -13,11 +13,10 @@ public class ShopItem : MonoBehaviour
     public new Camera camera;
     public RawImage skinImage;
     public bool freezeMannequin;
-    public bool useMannequin = true;
 
     void Start()
     {
-        if (useMannequin && Player.Instance != null)
+        if (Player.Instance != null)
         {
             Mannequin.CreateMannequin(this);
         }

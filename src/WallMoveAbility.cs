@@ -1,5 +1,5 @@
 /// <summary>
-/// Movement along walls; for now the classic movement under its own type.
+/// Movement along walls: the classic movement, unchanged, under its own type.
 /// </summary>
 [Prefix("Движение по стенам", "Wall move")]
 public class WallMoveAbility : MoveAbility

@@ -9,11 +9,9 @@ public class btnCd : MonoBehaviour
 {
     public float time = 10f;
     public float CD_multiplier = 1f;
-    public Image cdImage;
 
     Button button;
     float timer;
-    float duration;
     bool starting;
 
     void Awake()
@@ -43,13 +41,12 @@ public class btnCd : MonoBehaviour
             // Read after the whole click, so the ability's own click handler may set the time or
             // the multiplier before or after this one.
             starting = false;
-            duration = timer = time * CD_multiplier;
+            timer = time * CD_multiplier;
             if (timer <= 0f) button.interactable = true;
         }
         if (timer <= 0f) return;
         timer -= Time.deltaTime;
         // Kept off while counting, even if the ability turns the button on again meanwhile.
         button.interactable = timer <= 0f;
-        if (cdImage != null) cdImage.fillAmount = Mathf.Max(timer, 0f) / duration;
     }
 }

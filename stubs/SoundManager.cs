@@ -33,7 +33,6 @@ public static class SoundManager
 public class Audio
 {
     public int audioID { get; private set; }
-    public Transform sourceTransform { get; private set; }
     public bool paused { get; private set; }
     AudioSource source;
     float endTime;
@@ -42,7 +41,6 @@ public class Audio
     {
         audioID = id;
         this.source = source;
-        this.sourceTransform = sourceTransform;
         endTime = Time.unscaledTime + (source.clip != null ? source.clip.length : 0f);
     }
 

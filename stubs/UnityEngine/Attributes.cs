@@ -3,7 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    // Inspector and component attributes. They carry data only; nothing reads them in this stand-in.
+    // Inspector and component attributes. They carry data only; only RequireComponent is read:
+    // GameObject.AddComponent first adds the components it names that are missing.
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public abstract class PropertyAttribute : Attribute

@@ -1,10 +1,9 @@
 // Part of the plain stand-in for the Unity engine API (no Unity required).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    /// <summary>Unity's log, written to the console. Errors and warnings are prefixed "Error: " / "Warning: ".</summary>
+    /// <summary>Unity's log, written to the console. Errors are prefixed "Error: ".</summary>
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);

@@ -86,12 +86,6 @@ namespace UnityEngine
             get => m_XMin + m_Width;
             set => m_Width = value - m_XMin;
         }
-
-        public float yMax
-        {
-            get => m_YMin + m_Height;
-            set => m_Height = value - m_YMin;
-        }
     }
 
     [Serializable]

@@ -202,8 +202,7 @@ namespace UnityEngine
                     collider = c,
                     point = point,
                     normal = (own.center - point).normalized,
-                    moveDirection = motion.normalized,
-                    moveLength = motion.magnitude
+                    moveDirection = motion.normalized
                 };
                 Host.SendToObject(controller.gameObject, "OnControllerColliderHit", hit);
                 if (!controller) return;
@@ -223,8 +222,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public Collider thisCollider;
-        public Collider otherCollider;
     }
 
     /// <summary>A contact as one side sees it: collider is the other side.</summary>
@@ -243,7 +240,7 @@ namespace UnityEngine
             relativeVelocity = own - theirs;
             Vector3 point = other.bounds.ClosestPoint(self.bounds.center);
             Vector3 normal = (self.bounds.center - point).normalized;
-            contacts = new[] { new ContactPoint { point = point, normal = normal == Vector3.zero ? Vector3.up : normal, thisCollider = self, otherCollider = other } };
+            contacts = new[] { new ContactPoint { point = point, normal = normal == Vector3.zero ? Vector3.up : normal } };
         }
     }
 
@@ -254,7 +251,6 @@ namespace UnityEngine
         public Vector3 point;
         public Vector3 normal;
         public Vector3 moveDirection;
-        public float moveLength;
         public GameObject gameObject { get { return collider.gameObject; } }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly Dictionary<int, int> ints = new Dictionary<int, int>();
-        readonly HashSet<int> triggers = new HashSet<int>();
 
         public AnimatorUpdateMode updateMode;
         public bool isInitialized { get { return isActiveAndEnabled; } }
@@ -20,18 +19,15 @@ namespace UnityEngine
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
         public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
-        public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
         public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
-        public int GetInteger(int id) { int v; return ints.TryGetValue(id, out v) ? v : 0; }
         public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
-        public void SetTrigger(string name) { triggers.Add(StringToHash(name)); }
+        public void SetTrigger(string name) { }
 
     }
 
     public class Material : Object
     {
         public Color color = Color.white;
-        public Texture mainTexture;
 
         public Material() { }
 
@@ -39,7 +35,6 @@ namespace UnityEngine
         {
             objectName = source.name;
             color = source.color;
-            mainTexture = source.mainTexture;
         }
     }
 
@@ -89,13 +84,10 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public int depth;
-
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
     }
 
