@@ -3,8 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    // Inspector and component attributes. They carry data only; only RequireComponent is read:
-    // GameObject.AddComponent first adds the components it names that are missing.
+    // Inspector and component attributes. They carry data only; GameObject.AddComponent reads
+    // RequireComponent and first adds the component it names when that is missing.
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public abstract class PropertyAttribute : Attribute
@@ -69,7 +69,6 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
 
         public RequireComponent(Type requiredComponent)
         {

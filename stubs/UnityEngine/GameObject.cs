@@ -75,10 +75,8 @@ namespace UnityEngine
             }
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { require.m_Type0, require.m_Type1 })
-                {
-                    if (needed != null && !needed.IsAbstract && GetComponent(needed) == null) AddComponent(needed);
-                }
+                Type needed = require.m_Type0;
+                if (needed != null && !needed.IsAbstract && GetComponent(needed) == null) AddComponent(needed);
             }
             Component component = (Component)Activator.CreateInstance(type, true);
             Attach(component);

@@ -8,8 +8,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-        readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-        readonly Dictionary<int, int> ints = new Dictionary<int, int>();
 
         public AnimatorUpdateMode updateMode;
         public bool isInitialized { get { return isActiveAndEnabled; } }
@@ -19,8 +17,8 @@ namespace UnityEngine
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
         public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
-        public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
-        public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
+        public void SetBool(string name, bool value) { }
+        public void SetInteger(string name, int value) { }
         public void SetTrigger(string name) { }
 
     }
