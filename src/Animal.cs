@@ -286,11 +286,11 @@ public class Animal : MonoBehaviour
         {
             if (useGravity)
             {
-                // Gravity builds up as a displacement while airborne and is cleared once grounded.
+                // Gravity builds up as a velocity while airborne and is cleared once grounded.
                 gravity += Physics.gravity * Time.deltaTime;
                 if (cc.enabled)
                 {
-                    cc.Move(gravity);
+                    cc.Move(gravity * Time.deltaTime);
                 }
                 if (cc.isGrounded)
                 {

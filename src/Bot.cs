@@ -63,8 +63,7 @@ public class Bot : Animal
             {
 
                 var prefab = GamePrefabs.Prefabs.mapMark;
-                // Unlike the ally branch, this assumes MapController.Instance exists.
-                mapMark = Instantiate(prefab, transform.position.XZ(MapController.Instance.cameraHeight), prefab.transform.rotation);
+                mapMark = Instantiate(prefab, transform.position.XZ(!MapController.Instance ? 30 : MapController.Instance.cameraHeight), prefab.transform.rotation);
                 mapMark.transform.parent = GameManager.Instance.mapMarksContainer;
                 Renderer visualPart = mapMark.GetComponentInChildren<Renderer>();
                 Material paint = visualPart.material;

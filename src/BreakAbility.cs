@@ -60,9 +60,8 @@ public class BreakAbility : Ability {
 	
 	public override void AnimalOnCollisionEnter(Collision col)
 	{
-		// Breaks only during a long jump; a null longJump throws here, so the ability needs
-		// LongJumpAbility present.
-		if (longJump.active)
+		// Breaks only during a long jump; without LongJumpAbility it never does.
+		if (longJump != null && longJump.active)
 		{
 			Breakeable breakeable = col.gameObject.GetComponent<Breakeable>();
 			if (breakeable != null) 
@@ -73,7 +72,7 @@ public class BreakAbility : Ability {
 	
 	public override void AnimalOnControllerColliderHit(ControllerColliderHit hit)
 	{
-		if (longJump.active)
+		if (longJump != null && longJump.active)
 		{
 			Breakeable breakeable = hit.gameObject.GetComponent<Breakeable>();
 			if (breakeable != null) 

@@ -51,8 +51,8 @@ public class ChildAbility : PassiveAbility
         if(home != null)
         {
             // A separate target object is needed because Act moves it to a new spot on every
-            // refresh.
-            runTargetTransform = new GameObject("childRunTarget").transform;
+            // refresh. A later start reuses it, and it goes with the child.
+            if (runTargetTransform == null) runTargetTransform = new GameObject("childRunTarget").transform;
             runTargetTransform.position = home.spawnObjectsTarget.position;
         }
     }
@@ -68,10 +68,15 @@ public class ChildAbility : PassiveAbility
 
     protected override void OnDeactivate()
     {
-        // Only the ally deactivator is removed here; the peaceful deactivator added on activation
-        // stays.
+        // Both deactivators added on activation are removed here.
         base.OnDeactivate();
+        peacefulAbility.RemoveDeactivator(this);
         allyAbility.RemoveDeactivator(this);
+    }
+
+    void OnDestroy()
+    {
+        if (runTargetTransform != null) Destroy(runTargetTransform.gameObject);
     }
 
     /// <summary>

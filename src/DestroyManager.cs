@@ -258,17 +258,17 @@ public class DestroyManager : UnityEngine.MonoBehaviour
                         }
                         else
                         {
-                            fallOnGround = false;
+                            this.fallOnGround = false;
                         }
                     }
                     else
                     {
-                        fallOnGround = false;
+                        this.fallOnGround = false;
                     }
                 }
                 else
                 {
-                    fallOnGround = false;
+                    this.fallOnGround = false;
                 }
             }
         }

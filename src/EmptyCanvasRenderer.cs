@@ -10,4 +10,9 @@ public class EmptyCanvasRenderer : Graphic
     private void Test()
     {
     }
+
+    protected override void OnPopulateMesh(VertexHelper vh)
+    {
+        vh.Clear();
+    }
 }

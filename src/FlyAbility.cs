@@ -195,6 +195,8 @@ public class FlyAbility : BaseMoveAbility, IItemChecker
         {
             trigger.itemCheckers.Remove(this);
         }
+        // Ground met in this flight is forgotten; the next flight notices ground anew.
+        grounds.Clear();
         // Resets speed so the next flight accelerates from zero.
         currentFlySpeed = 0;
 

@@ -97,6 +97,7 @@ public class Food : UnityEngine.MonoBehaviour
                 {
                     // An infinite food starts over after each full eat.
                     progress = 0;
+                    return 1 - delta;
                 }
             }
         }

@@ -158,6 +158,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
                     spawned.RemoveAt(checkIndex);
                     checkIndex--;
                 }
+                checkIndex++;
             }
         }
 

@@ -51,6 +51,8 @@ public class Mannequin : Animal
             else
             {
                 mannequin = shopItem.mannequin;
+                // Initialize below makes a new texture, so the old one goes.
+                Destroy(mannequin.texture);
             }
         }
 

@@ -94,6 +94,8 @@ public class MoveAbility : BaseMoveAbility
         if (moveDirection.magnitude > 1f) moveDirection.Normalize();
         // Forward projected to the ground plane, so slope tilt does not slow or lift the motion.
         totalVelocity = (animal.animalTransform.forward).XZ().normalized * moveDirection.z * moveSpeed * speedMultiplier;
+        // Reads and clears the contacts with other animals gathered since the last move.
+        trimmedVelocity = CheckContactedAnimals();
 
         if (animal.cc != null)
         {

@@ -75,6 +75,15 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public RectTransform rectTransform { get { return transform as RectTransform; } }
+
+        /// <summary>Unity fills the mesh with the rect's quad here; the stand-in draws nothing.</summary>
+        protected virtual void OnPopulateMesh(VertexHelper vh) { }
+    }
+
+    /// <summary>The mesh a Graphic fills; the stand-in keeps no vertices.</summary>
+    public class VertexHelper
+    {
+        public void Clear() { }
     }
 
     public abstract class MaskableGraphic : Graphic { }

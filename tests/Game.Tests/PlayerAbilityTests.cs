@@ -60,13 +60,16 @@ public class PlayerAbilityTests : SceneTest
         GameScene s = GameScene.Load(sc =>
         {
             Attack(sc);
-            Add<BreakAbility>(sc, "Break");
-            Add<LongJumpAbility>(sc, "LongJump");
+            Add<BreakAbility>(sc, "Break"); // without a long jump
             wolf = Enemy(new Vector3(0.8f, 0f, 1.5f));
             friend = Enemy(new Vector3(-0.8f, 0f, 1.5f), Animal.Side.Ally);
             crate = GameScene.Box("Crate", null, new Vector3(0f, 0.5f, 1.5f), Vector3.one * 0.4f, false).gameObject.AddComponent<Breakeable>();
         });
-        Run(0.5f);
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        Run(0.5f); // its collisions throw nothing
+        Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.DoesNotContain("Exception", log.ToString());
         GameScene.Click(s.player.GetAbility<AttackAbility>().button);
         Run(0.1f);
         Assert.Equal(90f, Hp(wolf));
@@ -223,7 +226,7 @@ public class PlayerAbilityTests : SceneTest
             Assert.True(meat == null);
         }
         Assert.False(kid.active);
-        Assert.True(kid.GetAbility<AllyAbility>().active);
+        Assert.True(kid.GetAbility<AllyAbility>().active && kid.GetAbility<PeacefulAbility>().active);
         Assert.Equal(1f, kid.animal.transform.localScale.x);
         Assert.Empty(parent.childs);
     }

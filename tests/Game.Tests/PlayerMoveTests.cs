@@ -77,7 +77,13 @@ public class PlayerMoveTests : SceneTest
     [Fact]
     public void Job02_Fly()
     {
-        Load(AddFly, new Vector3(8f, 0f, 5f));
+        Load(s =>
+        {
+            AddFly(s);
+            // Only a pad around the water can be landed on; the rest of the floor is plain.
+            Array.Find(UnityEngine.Object.FindObjectsOfType<BoxCollider>(), b => b.name == "Ground").gameObject.layer = 0;
+            GameScene.Box("Pad", null, new Vector3(8f, -0.5f, 5f), new Vector3(6f, 1f, 6f), false).gameObject.layer = LayerMask.NameToLayer("Ground");
+        }, new Vector3(8f, 0f, 5f));
         MoveAbility move = Get<MoveAbility>();
         Assert.True(Shown(flyButton) && !Shown(landButton) && move.active && !fly.active);
         GameScene.Click(flyButton);
@@ -105,6 +111,12 @@ public class PlayerMoveTests : SceneTest
         Run(1f);
         Assert.True(move.active && !fly.active && P.useGravity && Shown(flyButton) && Shown(scene.jumpButton));
         Near(0f, Pos.y, 0.01f);
+
+        Axis("Vertical", 1f);
+        Run(1.5f); // walked off the pad
+        Axis("Vertical", 0f);
+        GameScene.Click(flyButton);
+        Assert.False(Shown(landButton));
     }
 
     // 3. Swim and dive in water (SwimAbility switches on in water and hands back to walking on leaving it).

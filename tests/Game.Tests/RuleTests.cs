@@ -71,7 +71,7 @@ public class RuleTests : SceneTest
         Assert.Equal(0.2f, meat.Eat(eat, 0.5f), 4);
         Assert.Equal(0f, meat.Eat(eat, 0.5f));
         Assert.Equal(0.3f, spring.Eat(eat, 0.3f), 4);
-        spring.Eat(eat, 0.8f);
+        Assert.Equal(0.7f, spring.Eat(eat, 0.8f), 4);
         Assert.Equal(0f, spring.progress);
         Assert.Equal(new[] { meat, spring }, ate);
         Run(0.1f);

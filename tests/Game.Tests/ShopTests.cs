@@ -91,6 +91,10 @@ public class ShopTests : SceneTest
         Assert.Equal(new[] { typeof(CustomizeModelAbility), typeof(CustomizeMaterialAbility) }, m.GetComponentsInChildren<Ability>(true).Select(a => a.GetType()));
         Assert.Equal(180, first.skinImage.texture.width);
         Assert.Equal(30f * Time.unscaledTime % 360f, m.transform.eulerAngles.y, 1);
+        Texture old = first.skinImage.texture;
+        Assert.Same(m, Mannequin.CreateMannequin(first)); // made again: the old texture goes
+        Run(0.1f);
+        Assert.True(old == null && first.skinImage.texture != null);
 
         skin.SetCustom(0);
         second.gameObject.SetActive(true);

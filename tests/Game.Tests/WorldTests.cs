@@ -61,6 +61,11 @@ public class WorldTests : SceneTest
         Bot deer = Assert.Single(meadow.bots);
         Vector3 start = deer.transform.position;
         Assert.Contains(meadow.pointsContainer.Childs(), p => p.position == start);
+        deer.transform.position += Vector3.up * 3f;
+        Run(0.5f); // falls about 1.2 m in half a second
+        Assert.InRange(deer.transform.position.y, 1.5f, 2f);
+        Run(1f);
+        Assert.Equal(start, deer.transform.position);
         Run(6f); // standPossibility 1: it stands at every choice while its health is full
         Assert.Equal(start, deer.transform.position);
 
@@ -109,12 +114,12 @@ public class WorldTests : SceneTest
         Vector3 start = new Vector3(8f, 0f, -6f);
         Player player = GameScene.Load(s =>
         {
-            GameScene.Node("MapCamera").AddComponent<MapController>();
             Object.FindObjectOfType<BotManager>().areas.Clear();
             boss = Boss(start);
         }).player;
         AgressiveAbility angry = boss.GetAbility<AgressiveAbility>();
         Run(5f); // the player, 10 m off, is within its chaseRadius
+        Assert.Equal(30f, boss.mapMark.transform.position.y); // no map camera: its mark at 30
         Assert.True(angry.activated);
         Assert.True(Flat(boss.transform.position, player.transform.position) < 2f);
 
@@ -316,7 +321,7 @@ public class WorldTests : SceneTest
     public void Job32_GamePrefabsSpawns()
     {
         GameObject stone = GameScene.Prefab("Stone");
-        Vector3[] spots = { new Vector3(-5f, 0f, -15f), new Vector3(5f, 0f, -15f) };
+        Vector3[] spots = { new Vector3(-5f, 0f, -15f), new Vector3(5f, 0f, -15f), new Vector3(0f, 0f, -20f) };
         GameScene scene = GameScene.Load(s =>
         {
             Object.FindObjectOfType<GamePrefabs>().items.Add(new GamePrefabs.GameItem
@@ -326,7 +331,7 @@ public class WorldTests : SceneTest
                 items = new List<Object> { stone },
                 pointsContainer = Points("StonePoints", spots),
                 spawnAll = false,
-                spawnCount = 1,
+                spawnCount = 2,
                 keepCount = true,
                 randomYRotation = false
             });
@@ -335,14 +340,14 @@ public class WorldTests : SceneTest
         Run(0.1f);
         GamePrefabs gp = GamePrefabs.Instance;
         Transform stones = gp.transform.Find("Stones");
-        Transform first = Assert.Single(stones.Childs());
-        Assert.Equal("Rock", first.tag);
-        int at = Array.IndexOf(spots, first.position);
-        Assert.InRange(at, 0, 1);
+        Assert.Equal(2, stones.Childs().Count());
+        Transform first = stones.Childs().First(), second = stones.Childs().Last();
+        Assert.Equal("Rock", second.tag);
+        Vector3 free = spots.Except(new[] { first.position, second.position }).Single();
 
-        Object.Destroy(first.gameObject);
+        Object.Destroy(second.gameObject); // the second entry, checked after the first
         Run(1.5f);
-        Assert.Equal(spots[1 - at], Assert.Single(stones.Childs()).position);
+        Assert.Equal(new[] { first.position, free }, stones.Childs().Select(t => t.position));
 
         Food food = gp.items[0].CreateNewWithParent<Food>(scene.player.transform, Vector3.up);
         Assert.Same(scene.player.transform, food.transform.parent);
