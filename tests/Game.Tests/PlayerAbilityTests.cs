@@ -65,10 +65,11 @@ public class PlayerAbilityTests : SceneTest
             friend = Enemy(new Vector3(-0.8f, 0f, 1.5f), Animal.Side.Ally);
             crate = GameScene.Box("Crate", null, new Vector3(0f, 0.5f, 1.5f), Vector3.one * 0.4f, false).gameObject.AddComponent<Breakeable>();
         });
+        System.IO.TextWriter output = Console.Out;
         System.IO.StringWriter log = new System.IO.StringWriter();
         Console.SetOut(log);
         Run(0.5f); // its collisions throw nothing
-        Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Console.SetOut(output);
         Assert.DoesNotContain("Exception", log.ToString());
         GameScene.Click(s.player.GetAbility<AttackAbility>().button);
         Run(0.1f);
