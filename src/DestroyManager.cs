@@ -62,33 +62,33 @@ public class DestroyManager : UnityEngine.MonoBehaviour
     /// </summary>
     private void RefreshTimerNotStatic(UnityEngine.Object target)
     {
-        var o = objects.Find(x =>
+        var entry = objects.Find(x =>
         {
             return x.target == target;
         });
-        if (o != null)
+        if (entry != null)
         {
-            o.fallOnGround = false;
-            if (o.coroutine != null)
+            entry.fallOnGround = false;
+            if (entry.coroutine != null)
             {
-                StopCoroutine(o.coroutine);
+                StopCoroutine(entry.coroutine);
             }
-            o.coroutine = StartCoroutine(DestroyCoroutine(o));
+            entry.coroutine = StartCoroutine(DestroyCoroutine(entry));
         }
     }
 
     private void CancelNotStatic(UnityEngine.Object target)
     {
-        var o = objects.Find(x =>
+        var entry = objects.Find(x =>
         {
             return x.target == target;
         });
-        if (o != null)
+        if (entry != null)
         {
             // Assumes the entry's coroutine is still set; an entry is removed before its coroutine
             // reference is cleared.
-            StopCoroutine(o.coroutine);
-            objects.Remove(o);
+            StopCoroutine(entry.coroutine);
+            objects.Remove(entry);
         }
     }
 
@@ -120,27 +120,27 @@ public class DestroyManager : UnityEngine.MonoBehaviour
     /// Waits out the timer, then either sinks a GameObject into the ground or destroys a
     /// non-GameObject target directly.
     /// </summary>
-    private System.Collections.IEnumerator DestroyCoroutine(ObjectToDestroy target)
+    private System.Collections.IEnumerator DestroyCoroutine(ObjectToDestroy entry)
     {
-        float fallDistance = UnityEngine.Vector3.Distance(target.fallStartPos, target.fallYPos);
+        float fallDistance = UnityEngine.Vector3.Distance(entry.fallStartPos, entry.fallYPos);
 
         // The fall runs only with a ground point found at construction and a nonzero timer;
         // otherwise it is a plain wait.
-        if (fallDistance > 0 && target.fallYPos != UnityEngine.Vector3.zero && target.fallOnGround && target.timer != 0)
+        if (fallDistance > 0 && entry.fallYPos != UnityEngine.Vector3.zero && entry.fallOnGround && entry.timer != 0)
         {
-            UnityEngine.Transform targetTransform = (target.target as UnityEngine.GameObject).transform;
-            float timer = 0;
+            UnityEngine.Transform targetTransform = (entry.target as UnityEngine.GameObject).transform;
+            float elapsed = 0;
 
-            while (timer < target.timer)
+            while (elapsed < entry.timer)
             {
-                timer += UnityEngine.Time.deltaTime;
+                elapsed += UnityEngine.Time.deltaTime;
 
                 // Grows as t², so a 9.81 gravity and a 4.905 m drop reach the ground at t = 1 s;
                 // Lerp clamps progress above 1, so the object rests there for the rest of the
                 // timer.
-                float progress = -UnityEngine.Physics.gravity.y * timer * timer / fallDistance;
+                float progress = -UnityEngine.Physics.gravity.y * elapsed * elapsed / fallDistance;
 
-                UnityEngine.Vector3 lerpingPos = UnityEngine.Vector3.Lerp(target.fallStartPos, target.fallYPos, progress);
+                UnityEngine.Vector3 lerpingPos = UnityEngine.Vector3.Lerp(entry.fallStartPos, entry.fallYPos, progress);
                 
                 if (targetTransform)
                 {
@@ -152,16 +152,16 @@ public class DestroyManager : UnityEngine.MonoBehaviour
         }
         else
         {
-            yield return new UnityEngine.WaitForSeconds(target.timer);
+            yield return new UnityEngine.WaitForSeconds(entry.timer);
         }
 
         // Removed before the sink starts, so Cancel or RefreshTimer no longer affect a sinking
         // object.
-        objects.Remove(target);
+        objects.Remove(entry);
 
-        UnityEngine.GameObject go = target.target as UnityEngine.GameObject;
+        UnityEngine.GameObject go = entry.target as UnityEngine.GameObject;
 
-        target.coroutine = null;
+        entry.coroutine = null;
 
         if (go != null)
         {
@@ -174,11 +174,11 @@ public class DestroyManager : UnityEngine.MonoBehaviour
 				// Removing Food stops the corpse from being eaten while it sinks.
 				Destroy(food);
 			}
-			StartCoroutine(GoToGround(target));
+			StartCoroutine(GoToGround(entry));
         }
         else
         {
-            UnityEngine.Object.Destroy(target.target);
+            UnityEngine.Object.Destroy(entry.target);
         }
     }
 
@@ -186,9 +186,9 @@ public class DestroyManager : UnityEngine.MonoBehaviour
     /// Colliders become triggers so the body can pass through the ground; it sinks 2 units at 0.3
     /// units per second, about 6.7 s.
     /// </summary>
-    private System.Collections.IEnumerator GoToGround(ObjectToDestroy target)
+    private System.Collections.IEnumerator GoToGround(ObjectToDestroy entry)
     {
-        UnityEngine.Transform tr = (target.target as UnityEngine.GameObject).transform;
+        UnityEngine.Transform tr = (entry.target as UnityEngine.GameObject).transform;
         UnityEngine.Collider[] colliders = tr.GetComponentsInChildren<UnityEngine.Collider>();
 
         foreach (UnityEngine.Collider c in colliders)
@@ -215,7 +215,7 @@ public class DestroyManager : UnityEngine.MonoBehaviour
             yield return 0;
         }
 
-        UnityEngine.Object.Destroy(target.target);
+        UnityEngine.Object.Destroy(entry.target);
     }
 
     [System.Serializable]
@@ -245,10 +245,10 @@ public class DestroyManager : UnityEngine.MonoBehaviour
                 if (go != null)
                 {
                     fallStartPos = go.transform.position;
-                    UnityEngine.Ray cast = new UnityEngine.Ray(fallStartPos + UnityEngine.Vector3.up, UnityEngine.Vector3.down);
+                    UnityEngine.Ray ray = new UnityEngine.Ray(fallStartPos + UnityEngine.Vector3.up, UnityEngine.Vector3.down);
                     UnityEngine.RaycastHit hit;
 
-                    if (UnityEngine.Physics.SphereCast(cast, 1, out hit, 100, GamePrefabs.Prefabs.onDeathFallLayerMask.value, UnityEngine.QueryTriggerInteraction.Ignore))
+                    if (UnityEngine.Physics.SphereCast(ray, 1, out hit, 100, GamePrefabs.Prefabs.onDeathFallLayerMask.value, UnityEngine.QueryTriggerInteraction.Ignore))
                     {
                         // A hit at the world origin would look like an unset fallYPos, which
                         // DestroyCoroutine treats as no fall.

@@ -10,7 +10,7 @@ public class DrinkAbility : ActiveAbility, IItemChecker {
 	/// <summary>
 	/// The ray starts at this object's pivot, so the pivot decides where the water check is made.
 	/// </summary>
-	[HeaderAttribute("Пивот абилки должен находится в позиции, откуда будет Raycast")]
+	[Header("Пивот абилки должен находится в позиции, откуда будет Raycast")]
 	public LayerMask raycastLayerMask;
 	public float raycastDistance = 1;
 

@@ -63,25 +63,24 @@ public class EatAbility : ActiveAbility, IItemChecker
 
             // The amount is scaled by frame time: eatTime 3.5 at 60 fps passes about 0.058 per
             // frame to Eat.
-            var eatedHp = currentFood.Eat(this, eatTime * Time.deltaTime);
-            if (eatedHp > 0)
+            var eaten = currentFood.Eat(this, eatTime * Time.deltaTime);
+            if (eaten > 0)
             {
                 UIController.Instance.ShowProgress(buttonSprite, currentFood.progress);
 
                 if (health != null)
                 {
-                    health.Value += eatedHp * currentFood.healthRestore;
+                    health.Value += eaten * currentFood.healthRestore;
                 }
 
                 if (satiety != null)
                 {
-                    var eatedSatiety = eatedHp * currentFood.satietyRestore;
-                    satiety.Value += eatedSatiety;
+                    satiety.Value += eaten * currentFood.satietyRestore;
                 }
 
                 if (venom != null)
                 {
-                    venom.Value += eatedHp * currentFood.healthRestore;
+                    venom.Value += eaten * currentFood.healthRestore;
                 }
             }
         }

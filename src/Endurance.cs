@@ -10,9 +10,9 @@ public class Endurance : StatAbility {
 
     public override void AbilityStart() {
         moveAbility = GetAbility<BaseMoveAbility>();
-        ChangeMoveTypeAbility ab = GetAbility<ChangeMoveTypeAbility>();
-        if (ab)
-            ab.MoveTypeChanged += ChangeMove;
+        ChangeMoveTypeAbility changeMoveTypeAbility = GetAbility<ChangeMoveTypeAbility>();
+        if (changeMoveTypeAbility)
+            changeMoveTypeAbility.MoveTypeChanged += ChangeMove;
         attackAbility = GetAbility<AttackAbility>();
         base.AbilityStart();
     }
@@ -21,27 +21,27 @@ public class Endurance : StatAbility {
     /// This follows whichever move ability is current, so regeneration reads the direction of the
     /// active movement.
     /// </summary>
-    void ChangeMove(BaseMoveAbility obj) {
-        moveAbility = obj;
+    void ChangeMove(BaseMoveAbility newMoveAbility) {
+        moveAbility = newMoveAbility;
     }
 
     public override void Act() {
 
-        float r = regenRate;
+        float regen = regenRate;
 
         // Standing still regenerates at full rate. Moving slowly, up to 0.5 forward input, gives
         // half of Regeneration. Faster movement stops regeneration.
-        float absAngle = Mathf.Abs(moveAbility.moveDirection.z);
-        if (absAngle > 0f) {
-            if (absAngle > 0.5f)
-                r = 0f;
+        float absForward = Mathf.Abs(moveAbility.moveDirection.z);
+        if (absForward > 0f) {
+            if (absForward > 0.5f)
+                regen = 0f;
             else {
-                r = Regeneration/2;
+                regen = Regeneration/2;
             }
 
         }
 
-        Value += r * refreshTime;
+        Value += regen * refreshTime;
     }
 
     public void Change(float change) {

@@ -179,7 +179,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
         }
     }
 
-    private UnityEngine.YieldInstruction yi = new UnityEngine.WaitForSeconds(0.5f);
+    private UnityEngine.YieldInstruction checkWait = new UnityEngine.WaitForSeconds(0.5f);
 
     private void Awake()
     {
@@ -209,7 +209,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
     {
         while (true)
         {
-            yield return yi;
+            yield return checkWait;
             foreach (GameItem item in items)
             {
                 if (item.spawn)

@@ -72,8 +72,8 @@ public class Health : StatAbility {
     /// <summary>
     /// Мгновенная смерть
     /// </summary>
-    void Die(string source) {
-        Death?.Invoke(this,source);
+    void Die(string message) {
+        Death?.Invoke(this,message);
         if (deathSound != null) {
             SoundManager.PlaySound(deathSound, 1f, false, animal.animalTransform);
         }

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 public class LoadingText : MonoBehaviour 
 {
     Text loadingText;
-    CustomYieldInstruction yiRealtime;
-    YieldInstruction yi;
+    CustomYieldInstruction pauseWaitRealtime;
+    YieldInstruction pauseWait;
     
     //текст загрузки
     private string startText = string.Empty;
@@ -37,8 +37,8 @@ public class LoadingText : MonoBehaviour
     {
         if (loadingText)
         {
-            yiRealtime = new WaitForSecondsRealtime(pauseTime);
-            yi = new WaitForSeconds(pauseTime);
+            pauseWaitRealtime = new WaitForSecondsRealtime(pauseTime);
+            pauseWait = new WaitForSeconds(pauseTime);
 
             isLoading = true;
             if (loadCoroutine != null)
@@ -74,9 +74,9 @@ public class LoadingText : MonoBehaviour
         while (isLoading)
         {
             if (isTimeScaleZero)
-                yield return yiRealtime;
+                yield return pauseWaitRealtime;
             else
-                yield return yi;
+                yield return pauseWait;
             dotNums++;
             // Cycles through the plain text, then one, two and three dots, then back to the plain
             // text, showing each state for pauseTime.

@@ -57,16 +57,15 @@ public class MoveAbility : BaseMoveAbility
 
     protected override void CastPlayerJoystick()
     {
-        Vector2 jC = Player.Instance.Joystick;
-        moveDirection = new Vector3(jC.x, 0, jC.y);
+        Vector2 joystick = Player.Instance.Joystick;
+        moveDirection = new Vector3(joystick.x, 0, joystick.y);
     }
 
     protected override void CastBotMovement()
     {
         if (pathFindAbility.active)
         {
-            Vector3 dir = pathFindAbility.moveDirection;
-            moveDirection = dir.XZ();
+            moveDirection = pathFindAbility.moveDirection.XZ();
         }
         // Once the target is reached, turns toward it on the ground plane; rotateSpeed 90 gives a
         // blend factor of refreshTime per tick.
@@ -131,12 +130,12 @@ public class MoveAbility : BaseMoveAbility
         if (animal.animators[0] != null && forward > 0f && rotateZ)
         {
             Transform animatorModel = animal.animators[0].transform;
-            float addend = (-zRotateAngle * forward) * moveDirection.x;
+            float targetZAngle = (-zRotateAngle * forward) * moveDirection.x;
             Vector3 modelEulers = animatorModel.eulerAngles;
             // Euler z comes back as 0..360, so a negative target is lifted by 360 to lerp the
             // short way.
-            if (modelEulers.z > 180f) addend += 360f;
-            animatorModel.eulerAngles = Vector3.Lerp(animatorModel.eulerAngles, animatorModel.eulerAngles.XY(addend), Time.deltaTime * 4f);
+            if (modelEulers.z > 180f) targetZAngle += 360f;
+            animatorModel.eulerAngles = Vector3.Lerp(animatorModel.eulerAngles, animatorModel.eulerAngles.XY(targetZAngle), Time.deltaTime * 4f);
             float zRotation = animatorModel.eulerAngles.z;
             // Maps back to -180..180, then to a side offset: angle 30 at offset 2 gives 2 units.
             if (zRotation > 180f) zRotation -= 360f;
@@ -183,8 +182,8 @@ public class MoveAbility : BaseMoveAbility
 
     public override void AnimalOnCollisionStay(Collision col)
     {
-        Animal neededAnimal = col.collider.GetComponent<Animal>();
-        if (neededAnimal != null)
+        Animal otherAnimal = col.collider.GetComponent<Animal>();
+        if (otherAnimal != null)
         {
             // Only the first contact point of each collision with another animal is recorded.
             animalsContacts.Add(col.contacts[0]);
