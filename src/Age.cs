@@ -13,10 +13,10 @@ public class Age : ScriptableObject
     /// Returns a fresh copy on each read, so callers changing the list never alter the asset's
     /// serialized data.
     /// </summary>
-    public System.Collections.Generic.List<string> AbilitiesTypesToDeactivate { get => new System.Collections.Generic.List<string>(abilitiesTypesToDeactivate); }
+    public List<string> AbilitiesTypesToDeactivate { get => new List<string>(abilitiesTypesToDeactivate); }
 
     List<string> abilitiesTypesToActivate;
-    public System.Collections.Generic.List<string> AbilitiesTypesToActivate { get => new System.Collections.Generic.List<string>(abilitiesTypesToDeactivate); } // рабочий костыль чтобы не пилить всю логику заного
+    public List<string> AbilitiesTypesToActivate { get => new List<string>(abilitiesTypesToDeactivate); } // рабочий костыль чтобы не пилить всю логику заного
 
     [SerializeField]
     private Material uniqueMaterial = null;

@@ -54,11 +54,11 @@ public class CarAbility : PassiveAbility
                 animal.cc.enabled = false;
             }
 
-            Health animalHealth = otherAnimal.GetAbility<Health>();
+            Health otherHealth = otherAnimal.GetAbility<Health>();
 
-            if (animalHealth != null)
+            if (otherHealth != null)
             {
-                animalHealth.ApplyDamage(this, "hit by car", 50, false, true);
+                otherHealth.ApplyDamage(this, "hit by car", 50, false, true);
             }
 
             // The wreck is removed 120 seconds later, whatever happens to its health.

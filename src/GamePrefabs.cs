@@ -66,7 +66,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
             {
                 container = new UnityEngine.GameObject(name).transform;
                 container.parent = GamePrefabs.Instance.transform;
-                usefulPoints = new System.Collections.Generic.List<UnityEngine.Transform>(points);
+                freePoints = new System.Collections.Generic.List<UnityEngine.Transform>(points);
                 spawned = new System.Collections.Generic.List<Spawned>();
             }
 
@@ -83,7 +83,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
                 // point, so spawnCount should not exceed the number of free points.
                 for (int i = 0; i < spawnCount; i++)
                 {
-                    SpawnItem(usefulPoints.RandomItem());
+                    SpawnItem(freePoints.RandomItem());
                 }
             }
         }
@@ -98,9 +98,8 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
             {
                 instance.tag = tag;
             }
-            Spawned spawned = new Spawned(instance, point);
-            this.spawned.Add(spawned);
-            usefulPoints.Remove(point);            
+            spawned.Add(new Spawned(instance, point));
+            freePoints.Remove(point);            
         }
 
         /// <summary>
@@ -150,11 +149,11 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
                 {
                     // The replacement is chosen before the freed point is added back, so it never
                     // reuses the point that was just freed.
-                    if((keepCount && usefulPoints.Count > 0))
+                    if((keepCount && freePoints.Count > 0))
                     {
-                        SpawnItem(usefulPoints.RandomItem());
+                        SpawnItem(freePoints.RandomItem());
                     }
-                    usefulPoints.Add(spawned[checkIndex].point);
+                    freePoints.Add(spawned[checkIndex].point);
                     spawned.RemoveAt(checkIndex);
                     checkIndex--;
                 }
@@ -162,7 +161,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
             }
         }
 
-        private System.Collections.Generic.List<UnityEngine.Transform> usefulPoints;
+        private System.Collections.Generic.List<UnityEngine.Transform> freePoints;
 
         private int checkIndex = 0;
 
@@ -242,8 +241,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
 
         foreach (GameItem item in items)
         {
-            System.Collections.Generic.List<UnityEngine.Object> fit = item.items.FindAll(match);
-            result.AddRange(fit);
+            result.AddRange(item.items.FindAll(match));
         }
 
         return result;

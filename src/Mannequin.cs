@@ -105,10 +105,10 @@ public class Mannequin : Animal
         var canvasScaler = canvas.GetComponent<CanvasScaler>();
 
         // Scales the UI rect to real pixels. For example, a 1080 px canvas with reference 540
-        // gives s = 2, so a 100x100 image gets a 200x200 texture.
-        float s = canvas.pixelRect.height / canvasScaler.referenceResolution.y;
+        // gives a pixel scale of 2, so a 100x100 image gets a 200x200 texture.
+        float pixelScale = canvas.pixelRect.height / canvasScaler.referenceResolution.y;
 
-        Vector2 size = shopItem.skinImage.rectTransform.rect.size * s;
+        Vector2 size = shopItem.skinImage.rectTransform.rect.size * pixelScale;
 
         if (Application.isPlaying)
             texture = new RenderTexture((int)size.x,

@@ -64,28 +64,27 @@ public class SwimAbility : BaseMoveAbility, IItemChecker {
         // Forward speed eases toward its target at a rate of 4 per second to avoid sudden starts.
         currentSwimSpeed = Mathf.Lerp(currentSwimSpeed, moveSpeed * moveDirection.z, Time.deltaTime * 4f);
 
-        Vector3 localVelocity;
+        Vector3 forwardVelocity;
         Vector3 dir;
         // The player swims along its full facing, pitch included. Bots use only the horizontal
         // heading.
         if(animal==Player.Instance) {
-            Vector3 localVector = animal.animalTransform.forward;
-            dir = localVector.normalized;
+            dir = animal.animalTransform.forward.normalized;
         }
         else {
             dir = animal.animalTransform.forward.XZ().normalized;
         }
-        localVelocity = dir * currentSwimSpeed;
+        forwardVelocity = dir * currentSwimSpeed;
 
         Vector3 upDown = vecUp * moveDirection.y * moveSpeed;
-        Vector3 finalVelocity = (localVelocity + upDown) * speedMultiplier;
+        Vector3 finalVelocity = (forwardVelocity + upDown) * speedMultiplier;
         animal.animalTransform.eulerAngles += vecUp * moveDirection.x * rotateSpeed * refreshTime;
         Vector3 angles = animal.animalTransform.eulerAngles;
         // Angles above 180 are converted to negatives so the lerp toward the target tilt takes the
         // short way round.
         if (angles.x > 180f) angles.x -= 360f;
         if (angles.z > 180f) angles.z -= 360f;
-        Vector3 newAngles = Vector3.Lerp(angles, VectorExtensions.Y(animal.animalTransform.eulerAngles) - ((vecRight * moveDirection.y) * rotateSpeed) - (vecForward * moveDirection.x * rotateSpeed), refreshTime * 4f);
+        Vector3 newAngles = Vector3.Lerp(angles, animal.animalTransform.eulerAngles.Y() - ((vecRight * moveDirection.y) * rotateSpeed) - (vecForward * moveDirection.x * rotateSpeed), refreshTime * 4f);
         animal.animalTransform.eulerAngles = newAngles;
         // A CharacterController needs a displacement per step. A Rigidbody takes a velocity
         // instead.
@@ -159,8 +158,7 @@ public class SwimAbility : BaseMoveAbility, IItemChecker {
     }
     protected override void CastBotMovement() {
         if (pathFindAbility.active) {
-            Vector3 newAngles = pathFindAbility.moveDirection;
-            moveDirection = newAngles;
+            moveDirection = pathFindAbility.moveDirection;
         }
         // This cast assumes the animal is a Bot. It turns toward the target once the target is
         // reached.

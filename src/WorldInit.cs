@@ -14,8 +14,6 @@ public class WorldInit : MonoBehaviour
     public GameObject[] dontDestroyOnLoadPrefabs;
     public GameObject[] randomSpawn;
 
-    private static Action<bool> nn;
-
     private void Awake()
     {
 
@@ -41,7 +39,7 @@ public class WorldInit : MonoBehaviour
         {
             if (prefabs[i] != null)
             {
-                GameObject go = Instantiate(prefabs[i]);
+                Instantiate(prefabs[i]);
             }
         }
 
