@@ -37,7 +37,7 @@ public class AdsControl : MonoBehaviour
 
     public Health playerHealth;
 
-    Coroutine signCoroutine;
+    Coroutine subscribeCoroutine;
 
     private float startUnscaledTime;
     private int countUpgrades = 0;
@@ -106,17 +106,17 @@ public class AdsControl : MonoBehaviour
         }
         else
         {
-            if (signCoroutine != null)
+            if (subscribeCoroutine != null)
             {
-                StopCoroutine(signCoroutine);
+                StopCoroutine(subscribeCoroutine);
             }
             // The player may spawn after this Start, so subscription is retried once per second by
             // the coroutine.
-            signCoroutine = StartCoroutine(SignToPlayerHealth());
+            subscribeCoroutine = StartCoroutine(SubscribeToPlayerHealth());
         }
     }
 
-    IEnumerator SignToPlayerHealth()
+    IEnumerator SubscribeToPlayerHealth()
     {
         while (!Player.Instance)
         {
@@ -130,7 +130,7 @@ public class AdsControl : MonoBehaviour
         }
     }
 
-    private void PlayerDamaged(UnityEngine.Object arg1, Health arg2, string arg3)
+    private void PlayerDamaged(UnityEngine.Object source, Health health, string message)
     {
         if (IntervalFullscreenAds.Instance)
         {

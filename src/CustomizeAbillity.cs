@@ -21,8 +21,8 @@ public abstract class CustomizeAbillity : Ability {
 		SetCustom();
 	}
 
-	public void SetCustom (int set) {
-		selected = set;
+	public void SetCustom (int index) {
+		selected = index;
 
 		SetCustom();
 	}

@@ -182,8 +182,8 @@ public class FlyAbility : BaseMoveAbility, IItemChecker
         {
             // While turning hard, moveForward is stored 0.3 higher. The offset is subtracted
             // before lerping so it never accumulates.
-            float forw = Mathf.Lerp(animator.GetFloat("moveForward") - (Mathf.Abs(moveDirection.x) > 0.3f ? 0.3f : 0), moveDirection.z * speedMultiplier, Time.deltaTime * 12);
-            animator.SetFloat("moveForward", forw + (Mathf.Abs(moveDirection.x) > 0.3f ? 0.3f : 0));
+            float forward = Mathf.Lerp(animator.GetFloat("moveForward") - (Mathf.Abs(moveDirection.x) > 0.3f ? 0.3f : 0), moveDirection.z * speedMultiplier, Time.deltaTime * 12);
+            animator.SetFloat("moveForward", forward + (Mathf.Abs(moveDirection.x) > 0.3f ? 0.3f : 0));
             animator.SetFloat("rotate", moveDirection.x);
         }
     }
@@ -289,8 +289,7 @@ public class FlyAbility : BaseMoveAbility, IItemChecker
         // When path finding is inactive, the previous direction is kept.
         if (pathFindAbility.active)
         {
-            var direct = pathFindAbility.moveDirection;
-            moveDirection = direct;
+            moveDirection = pathFindAbility.moveDirection;
         }
 
         //Также при posReached и включенной опции mustLookOnTarget Бот поворачивается на target

@@ -57,16 +57,16 @@ public class Food : UnityEngine.MonoBehaviour
     /// progress runs from 0 to 1; the return value is how much progress this bite added, clamped at
     /// 1. From 0.8 with damage 0.5 it returns 0.2.
     /// </summary>
-    public float Eat(EatAbility target, float damage)
+    public float Eat(EatAbility eater, float damage)
     {
         //Добавляем разницу до максимума (IsFull)
-        float delta = progress >= 1 ? 1 : progress;
+        float oldProgress = progress >= 1 ? 1 : progress;
         if (progress < 1)
         {
             progress += damage;
             if (progress >= 1)
             {
-                target.Ate(this);
+                eater.Ate(this);
                 if (!infinite)
                 {
                     // Removing the component before queueing destruction makes OnDestroy raise
@@ -97,14 +97,14 @@ public class Food : UnityEngine.MonoBehaviour
                 {
                     // An infinite food starts over after each full eat.
                     progress = 0;
-                    return 1 - delta;
+                    return 1 - oldProgress;
                 }
             }
         }
         //Вычисляем новое значение с новыми данными и разницу с прежним
         //Тем самым залочиваем значения до 0 и максимума
-        float newDelta = progress >= 1 ? 1 : progress;
-        return newDelta - delta;
+        float newProgress = progress >= 1 ? 1 : progress;
+        return newProgress - oldProgress;
     }
 
     public void SetTrigger(bool isTrigger)

@@ -31,28 +31,28 @@ public class GridLayoutScaler : MonoBehaviour {
 
 		float maxHeight = rectTransform.rect.height;
 		float maxWidth = rectTransform.rect.width;
-		float cw = layoutGroup.cellSize.x;
-		float ch = layoutGroup.cellSize.y;
-		float csx = layoutGroup.spacing.x;
-		float csy = layoutGroup.spacing.y;
-		float fac = ch / cw;
+		float cellWidth = layoutGroup.cellSize.x;
+		float cellHeight = layoutGroup.cellSize.y;
+		float spacingX = layoutGroup.spacing.x;
+		float spacingY = layoutGroup.spacing.y;
+		float aspect = cellHeight / cellWidth;
 		float totalWidth = 0f;
 
 		if (shopCtrl) {
 			// Only shown tabs count; n cells have n-1 gaps between them.
-			totalWidth = shopCtrl.tabs.Where (o => o.show).Count () * (cw + csx) - csx;
+			totalWidth = shopCtrl.tabs.Where (o => o.show).Count () * (cellWidth + spacingX) - spacingX;
 
 			if (totalWidth > maxWidth) {
 					// Scaling cells and gaps by maxWidth/totalWidth makes the row fit exactly:
 					// three 100-wide tabs with 10 gaps total 320, so at 240 they become 75 with
 					// 7.5 gaps.
-					float cwn = maxWidth * cw / totalWidth;
-					float chn = cwn * fac;
+					float newCellWidth = maxWidth * cellWidth / totalWidth;
+					float newCellHeight = newCellWidth * aspect;
 	
-				if (csx > 0)
-						layoutGroup.spacing = new Vector2 (csx * (cwn / cw), csy);
+				if (spacingX > 0)
+						layoutGroup.spacing = new Vector2 (spacingX * (newCellWidth / cellWidth), spacingY);
 
-				layoutGroup.cellSize = new Vector2 (cwn, chn);
+				layoutGroup.cellSize = new Vector2 (newCellWidth, newCellHeight);
 			}
 		}
 

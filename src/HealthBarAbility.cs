@@ -19,7 +19,7 @@ public class HealthBarAbility : PassiveAbility
         {
             health = GetAbility<Health>();
 
-            healthBarCanvas = (Canvas)Instantiate(GamePrefabs.Prefabs.canvasHealthBar, transform.position, transform.rotation, transform);
+            healthBarCanvas = Instantiate(GamePrefabs.Prefabs.canvasHealthBar, transform.position, transform.rotation, transform);
             healthBarCanvas.worldCamera = Camera.main;
 
             // Relies on the prefab layout: the fill Image sits under the first child of the first

@@ -83,9 +83,6 @@ public static class TransformExtensions
     /// </summary>
     public static void Set(this Transform transform, Transform target, Transform offset, bool setScale = false, bool setParent = false)
     {
-        Vector3 offset_euler = target.eulerAngles.ToAngles() - offset.localEulerAngles.ToAngles();
-
-        Vector3 transform_euler = transform.eulerAngles.ToAngles();
         transform.eulerAngles = target.eulerAngles.ToAngles() - offset.localEulerAngles.ToAngles();
 
         transform.position = target.position + (transform.position - offset.position);

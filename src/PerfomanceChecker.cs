@@ -71,7 +71,7 @@ public class PerfomanceChecker : MonoBehaviour
                 PlayerPrefs.SetInt("PerfomanceGrade", perfomanceGrade);
                 UpdatePerfomanceGrade();
                 // The next 10-second window only starts after this extra 3-second wait.
-                yield return new WaitForSeconds(3); ;
+                yield return new WaitForSeconds(3);
             }
             lastFramesCount = Time.frameCount;
             yield return new WaitForSeconds(10);

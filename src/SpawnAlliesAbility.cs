@@ -50,16 +50,16 @@ public class SpawnAlliesAbility : ActiveAbility {
                 spawner.currentProgress = 0f;
                 for (int i = 0; i < spawner.spawnCount; i++) {
                     Bot ally = Instantiate(allyPrefab, spawner.transform.position, Quaternion.identity);
-                    AllyAbility ab = ally.GetAbility<AllyAbility>();
-                    ab.SetAlly(animal);
+                    AllyAbility allyAbility = ally.GetAbility<AllyAbility>();
+                    allyAbility.SetAlly(animal);
                     sizeOfPackAbility.spawned++;
 
-                    Health h = ab.GetAbility<Health>();
+                    Health allyHealth = allyAbility.GetAbility<Health>();
                     // Ally stats come from the upgrade levels at the moment of spawning. For
                     // example, base 100, bonus 20 and level 3 give 160 health.
-                    h.maxValue = allyHealthAbility.baseHealth + allyHealthAbility.perLevelBonus * allyHealthAbility.level;
+                    allyHealth.maxValue = allyHealthAbility.baseHealth + allyHealthAbility.perLevelBonus * allyHealthAbility.level;
 
-                    AttackAbility attackAbility = ab.GetAbility<AttackAbility>();
+                    AttackAbility attackAbility = allyAbility.GetAbility<AttackAbility>();
                     attackAbility.damage = allyAttackAbility.baseAttack + allyAttackAbility.perLevelBonus * allyAttackAbility.level;
                 }
                 Destroy(spawner.gameObject);

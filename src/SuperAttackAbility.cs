@@ -40,22 +40,22 @@ public class SuperAttackAbility : ActiveAbility {
             endurance.Value -= enduranceCost;
         // The cooldown shrinks with level. For example, 20 + (-1 × 5) gives 15 seconds at level 5.
         buttonCoolDown.SetTimer(baseCooldown + (perLevelCoolDownBonus * level));
-        foreach (var animationsHandler in animal.animators)
-            animationsHandler.SetTrigger("specialAttack");
+        foreach (var animator in animal.animators)
+            animator.SetTrigger("specialAttack");
         
         // Entries can be null when collided objects have been destroyed. Only creatures on another
         // side take damage.
         foreach (var item in triggerCollider.collidedObjects) {
             if (item == null)
                 continue;
-            Animal col = item.GetComponent<Animal>();
-            if (col != null && col.side != animal.side) {
-                Health health=col.GetAbility<Health>();
+            Animal target = item.GetComponent<Animal>();
+            if (target != null && target.side != animal.side) {
+                Health health=target.GetAbility<Health>();
                 if (health != null) {
                     Attacked?.Invoke(this, health);
                     if (health.ApplyDamage(this, "super attack from " + animal.name, damage + (perLevelDamageBonus * level), true, true)) {
                         // Kill fires only when this hit is the one that brings health to zero.
-                        Kill?.Invoke(col);
+                        Kill?.Invoke(target);
                     }
                 }
             }
