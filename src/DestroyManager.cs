@@ -1,13 +1,17 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
 /// Scene-wide scheduler for delayed destruction; an entry can let a GameObject fall to the ground
 /// first, then sink before it is destroyed.
 /// </summary>
-public class DestroyManager : UnityEngine.MonoBehaviour
+public class DestroyManager : MonoBehaviour
 {
     private static DestroyManager instance;
-    [UnityEngine.SerializeField]
+    [SerializeField]
     [ColorBackground(ColorBackground.ColorType.DebugOnly)]
-    private System.Collections.Generic.List<ObjectToDestroy> objects;
+    private List<ObjectToDestroy> objects;
 
     /// <summary>
     /// Lazily found or created, so the static calls work even if no DestroyManager is placed in the
@@ -19,10 +23,10 @@ public class DestroyManager : UnityEngine.MonoBehaviour
         {
             if (instance == null)
             {
-                instance = UnityEngine.Object.FindObjectOfType<DestroyManager>();
+                instance = Object.FindObjectOfType<DestroyManager>();
                 if (instance == null)
                 {
-                    instance = new UnityEngine.GameObject("DestroyManager", typeof(DestroyManager)).GetComponent<DestroyManager>();
+                    instance = new GameObject("DestroyManager", typeof(DestroyManager)).GetComponent<DestroyManager>();
                 }
             }
             return instance;
@@ -33,7 +37,7 @@ public class DestroyManager : UnityEngine.MonoBehaviour
     {
         if (objects == null)
         {
-            objects = new System.Collections.Generic.List<ObjectToDestroy>();
+            objects = new List<ObjectToDestroy>();
         }
     }
 
@@ -41,17 +45,17 @@ public class DestroyManager : UnityEngine.MonoBehaviour
     /// Calling again for a target already queued replaces its delay and fall flag and restarts its
     /// timer instead of adding a second entry.
     /// </summary>
-    public static void Destroy(UnityEngine.Object target, float delay = 0, bool fallOnGround = false)
+    public static void Destroy(Object target, float delay = 0, bool fallOnGround = false)
     {
         Instance.DestroyNotStatic(target, delay, fallOnGround);
     }
 
-    public static void Cancel(UnityEngine.Object target)
+    public static void Cancel(Object target)
     {
         Instance.CancelNotStatic(target);
     }
 
-    public static void RefreshTimer(UnityEngine.Object target)
+    public static void RefreshTimer(Object target)
     {
         Instance.RefreshTimerNotStatic(target);
     }
@@ -60,7 +64,7 @@ public class DestroyManager : UnityEngine.MonoBehaviour
     /// Restarts the full delay with the fall turned off, so a refreshed object waits in place
     /// rather than falling again.
     /// </summary>
-    private void RefreshTimerNotStatic(UnityEngine.Object target)
+    private void RefreshTimerNotStatic(Object target)
     {
         var entry = objects.Find(x =>
         {
@@ -77,7 +81,7 @@ public class DestroyManager : UnityEngine.MonoBehaviour
         }
     }
 
-    private void CancelNotStatic(UnityEngine.Object target)
+    private void CancelNotStatic(Object target)
     {
         var entry = objects.Find(x =>
         {
@@ -92,7 +96,7 @@ public class DestroyManager : UnityEngine.MonoBehaviour
         }
     }
 
-    private void DestroyNotStatic(UnityEngine.Object target, float delay, bool fallOnGround)
+    private void DestroyNotStatic(Object target, float delay, bool fallOnGround)
     {
         ObjectToDestroy objectToDestroy = objects.Find(o => {
             return o.target == target;
@@ -120,27 +124,27 @@ public class DestroyManager : UnityEngine.MonoBehaviour
     /// Waits out the timer, then either sinks a GameObject into the ground or destroys a
     /// non-GameObject target directly.
     /// </summary>
-    private System.Collections.IEnumerator DestroyCoroutine(ObjectToDestroy entry)
+    private IEnumerator DestroyCoroutine(ObjectToDestroy entry)
     {
-        float fallDistance = UnityEngine.Vector3.Distance(entry.fallStartPos, entry.fallYPos);
+        float fallDistance = Vector3.Distance(entry.fallStartPos, entry.fallYPos);
 
         // The fall runs only with a ground point found at construction and a nonzero timer;
         // otherwise it is a plain wait.
-        if (fallDistance > 0 && entry.fallYPos != UnityEngine.Vector3.zero && entry.fallOnGround && entry.timer != 0)
+        if (fallDistance > 0 && entry.fallYPos != Vector3.zero && entry.fallOnGround && entry.timer != 0)
         {
-            UnityEngine.Transform targetTransform = (entry.target as UnityEngine.GameObject).transform;
+            Transform targetTransform = (entry.target as GameObject).transform;
             float elapsed = 0;
 
             while (elapsed < entry.timer)
             {
-                elapsed += UnityEngine.Time.deltaTime;
+                elapsed += Time.deltaTime;
 
                 // Grows as t², so a 9.81 gravity and a 4.905 m drop reach the ground at t = 1 s;
                 // Lerp clamps progress above 1, so the object rests there for the rest of the
                 // timer.
-                float progress = -UnityEngine.Physics.gravity.y * elapsed * elapsed / fallDistance;
+                float progress = -Physics.gravity.y * elapsed * elapsed / fallDistance;
 
-                UnityEngine.Vector3 lerpingPos = UnityEngine.Vector3.Lerp(entry.fallStartPos, entry.fallYPos, progress);
+                Vector3 lerpingPos = Vector3.Lerp(entry.fallStartPos, entry.fallYPos, progress);
                 
                 if (targetTransform)
                 {
@@ -152,14 +156,14 @@ public class DestroyManager : UnityEngine.MonoBehaviour
         }
         else
         {
-            yield return new UnityEngine.WaitForSeconds(entry.timer);
+            yield return new WaitForSeconds(entry.timer);
         }
 
         // Removed before the sink starts, so Cancel or RefreshTimer no longer affect a sinking
         // object.
         objects.Remove(entry);
 
-        UnityEngine.GameObject go = entry.target as UnityEngine.GameObject;
+        GameObject go = entry.target as GameObject;
 
         entry.coroutine = null;
 
@@ -178,7 +182,7 @@ public class DestroyManager : UnityEngine.MonoBehaviour
         }
         else
         {
-            UnityEngine.Object.Destroy(entry.target);
+            Object.Destroy(entry.target);
         }
     }
 
@@ -186,22 +190,22 @@ public class DestroyManager : UnityEngine.MonoBehaviour
     /// Colliders become triggers so the body can pass through the ground; it sinks 2 units at 0.3
     /// units per second, about 6.7 s.
     /// </summary>
-    private System.Collections.IEnumerator GoToGround(ObjectToDestroy entry)
+    private IEnumerator GoToGround(ObjectToDestroy entry)
     {
-        UnityEngine.Transform tr = (entry.target as UnityEngine.GameObject).transform;
-        UnityEngine.Collider[] colliders = tr.GetComponentsInChildren<UnityEngine.Collider>();
+        Transform tr = (entry.target as GameObject).transform;
+        Collider[] colliders = tr.GetComponentsInChildren<Collider>();
 
-        foreach (UnityEngine.Collider c in colliders)
+        foreach (Collider c in colliders)
         {
             c.isTrigger = true;
         }
 
         float t = 0;
 
-        UnityEngine.Vector3 down = UnityEngine.Vector3.down;
+        Vector3 down = Vector3.down;
         while (t > -2)
         {
-            float delta = UnityEngine.Time.deltaTime * 0.3f;
+            float delta = Time.deltaTime * 0.3f;
             if (tr != null)
             {
                 tr.position += down * delta;
@@ -215,25 +219,25 @@ public class DestroyManager : UnityEngine.MonoBehaviour
             yield return 0;
         }
 
-        UnityEngine.Object.Destroy(entry.target);
+        Object.Destroy(entry.target);
     }
 
     [System.Serializable]
     public class ObjectToDestroy
     {
-        [UnityEngine.SerializeField]
+        [SerializeField]
         public float timer = 0;
-        public UnityEngine.Object target;
-        public UnityEngine.Coroutine coroutine;
+        public Object target;
+        public Coroutine coroutine;
         public bool fallOnGround = false;
-        public UnityEngine.Vector3 fallStartPos;
-        public UnityEngine.Vector3 fallYPos;
+        public Vector3 fallStartPos;
+        public Vector3 fallYPos;
 
         /// <summary>
         /// Casts a sphere of radius 1 from 1 unit above the object, down to 100 units, to find the
         /// landing point; with no hit, or a hit at the origin, the fall is disabled.
         /// </summary>
-        public ObjectToDestroy(UnityEngine.Object target, float delay, bool fallOnGround)
+        public ObjectToDestroy(Object target, float delay, bool fallOnGround)
         {
             this.target = target;
             this.timer = delay;
@@ -241,18 +245,18 @@ public class DestroyManager : UnityEngine.MonoBehaviour
 
             if (fallOnGround)
             {
-                UnityEngine.GameObject go = target as UnityEngine.GameObject;
+                GameObject go = target as GameObject;
                 if (go != null)
                 {
                     fallStartPos = go.transform.position;
-                    UnityEngine.Ray ray = new UnityEngine.Ray(fallStartPos + UnityEngine.Vector3.up, UnityEngine.Vector3.down);
-                    UnityEngine.RaycastHit hit;
+                    Ray ray = new Ray(fallStartPos + Vector3.up, Vector3.down);
+                    RaycastHit hit;
 
-                    if (UnityEngine.Physics.SphereCast(ray, 1, out hit, 100, GamePrefabs.Prefabs.onDeathFallLayerMask.value, UnityEngine.QueryTriggerInteraction.Ignore))
+                    if (Physics.SphereCast(ray, 1, out hit, 100, GamePrefabs.Prefabs.onDeathFallLayerMask.value, QueryTriggerInteraction.Ignore))
                     {
                         // A hit at the world origin would look like an unset fallYPos, which
                         // DestroyCoroutine treats as no fall.
-                        if (UnityEngine.Vector3.Distance(hit.point, UnityEngine.Vector3.zero) > 0.1f)
+                        if (Vector3.Distance(hit.point, Vector3.zero) > 0.1f)
                         {
                             fallYPos = hit.point;
                         }

@@ -1,7 +1,10 @@
-public class Food : UnityEngine.MonoBehaviour
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Food : MonoBehaviour
 {
     public System.Action<Food> Destroyed;
-    public UnityEngine.Transform grabPosition;
+    public Transform grabPosition;
     public bool infinite;
     public float size = 3.5f;
     public float healthRestore = 15;
@@ -10,12 +13,12 @@ public class Food : UnityEngine.MonoBehaviour
     public bool isSpecial = false;
     public bool needToDestroyParent;
 
-    public System.Collections.Generic.List<UnityEngine.Collider> colliders;
+    public List<Collider> colliders;
 
     /// <summary>
     /// Accepts a hit on a child collider by also searching the parents; null input returns null.
     /// </summary>
-    public static Food Check(UnityEngine.GameObject target)
+    public static Food Check(GameObject target)
     {
         if (target == null)
         {
@@ -34,13 +37,13 @@ public class Food : UnityEngine.MonoBehaviour
         // A size of 0 means auto-size: the summed diagonals of all child renderer bounds.
         if (size == 0)
         {
-            UnityEngine.Renderer[] renderers = GetComponentsInChildren<UnityEngine.Renderer>();
-            foreach (UnityEngine.Renderer rend in renderers)
+            Renderer[] renderers = GetComponentsInChildren<Renderer>();
+            foreach (Renderer rend in renderers)
             {
                 size += rend.bounds.size.magnitude;
             }
         }
-        colliders = new System.Collections.Generic.List<UnityEngine.Collider>(GetComponentsInChildren<UnityEngine.Collider>());
+        colliders = new List<Collider>(GetComponentsInChildren<Collider>());
         for (int i = 0; i < colliders.Count; i++)
         {
             // Trigger colliders are dropped so SetTrigger touches only solid ones, but the last
@@ -71,7 +74,7 @@ public class Food : UnityEngine.MonoBehaviour
                 {
                     // Removing the component before queueing destruction makes OnDestroy raise
                     // Destroyed at once, so holders let go before the body sinks.
-                    UnityEngine.Object.Destroy(this);
+                    Object.Destroy(this);
                     Animal animal = GetComponent<Animal>();
                     if (animal != null)
                     {
@@ -109,7 +112,7 @@ public class Food : UnityEngine.MonoBehaviour
 
     public void SetTrigger(bool isTrigger)
     {
-        foreach (UnityEngine.Collider collider in colliders)
+        foreach (Collider collider in colliders)
         {
             collider.isTrigger = isTrigger;
         }

@@ -1,12 +1,17 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
 /// <summary>
 /// Spawns each GameItem's prefabs at its marked points on Awake, then every 0.5 s checks for
 /// destroyed spawns.
 /// </summary>
-public class GamePrefabs : UnityEngine.MonoBehaviour
+public class GamePrefabs : MonoBehaviour
 {
     private static GamePrefabs instance;
 
-    [UnityEngine.SerializeField]
+    [SerializeField]
     private GamePrefabsSO prefabs;
 
     public static GamePrefabs Instance
@@ -15,7 +20,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
         {
             if (instance == null)
             {
-                instance = UnityEngine.Object.FindObjectOfType<GamePrefabs>();
+                instance = Object.FindObjectOfType<GamePrefabs>();
             }
             return instance;
         }
@@ -29,7 +34,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
         }
     }
 
-    public System.Collections.Generic.List<GameItem> items;
+    public List<GameItem> items;
 
     [System.Serializable]
     public class GameItem
@@ -38,13 +43,13 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
         public bool spawn = true;
         [Prefix("Тэг для спауна", "Выставляется при спауне объекта. Не изменяет тэг, если строка пуста.", PrefixAttribute.PrefixType.Show)]
         public string tag;
-        public System.Collections.Generic.List<UnityEngine.Object> items;
+        public List<Object> items;
         [Prefix("Контейнер точек", null, PrefixAttribute.PrefixType.Show)]
-        public UnityEngine.Transform pointsContainer;
-        [UnityEngine.HideInInspector]
-        public UnityEngine.Transform container;
-        [UnityEngine.HideInInspector]
-        public UnityEngine.Transform[] points;
+        public Transform pointsContainer;
+        [HideInInspector]
+        public Transform container;
+        [HideInInspector]
+        public Transform[] points;
         [Prefix("Спаун сразу по всем точкам", null, PrefixAttribute.PrefixType.Show)]
         public bool spawnAll = true;
         [Prefix("Количество элементов для спауна", null, PrefixAttribute.PrefixType.Show)]
@@ -64,10 +69,10 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
 
             if (container == null)
             {
-                container = new UnityEngine.GameObject(name).transform;
+                container = new GameObject(name).transform;
                 container.parent = GamePrefabs.Instance.transform;
-                freePoints = new System.Collections.Generic.List<UnityEngine.Transform>(points);
-                spawned = new System.Collections.Generic.List<Spawned>();
+                freePoints = new List<Transform>(points);
+                spawned = new List<Spawned>();
             }
 
             if (spawnAll)
@@ -88,10 +93,10 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
             }
         }
 
-        private void SpawnItem(UnityEngine.Transform point)
+        private void SpawnItem(Transform point)
         {
-            UnityEngine.Quaternion rotation = randomYRotation ? QuaternionExtensions.RandomYRotation() : point.rotation;
-            UnityEngine.GameObject instance = UnityEngine.Object.Instantiate(items.RandomItem(), point.position, rotation) as UnityEngine.GameObject;
+            Quaternion rotation = randomYRotation ? QuaternionExtensions.RandomYRotation() : point.rotation;
+            GameObject instance = Object.Instantiate(items.RandomItem(), point.position, rotation) as GameObject;
             instance.transform.parent = container;
             // An empty tag leaves the prefab's own tag unchanged.
             if (!string.Equals(tag, string.Empty))
@@ -105,14 +110,14 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
         /// <summary>
         /// Returns null if the chosen prefab has no TSpawned component at its root.
         /// </summary>
-        public TSpawned CreateNewWithParent<TSpawned>(UnityEngine.Transform parent) where TSpawned : UnityEngine.MonoBehaviour
+        public TSpawned CreateNewWithParent<TSpawned>(Transform parent) where TSpawned : MonoBehaviour
         {
-            UnityEngine.Quaternion rotation = randomYRotation ? QuaternionExtensions.RandomYRotation() : UnityEngine.Quaternion.identity;
+            Quaternion rotation = randomYRotation ? QuaternionExtensions.RandomYRotation() : Quaternion.identity;
 
-            UnityEngine.GameObject go = UnityEngine.Object.Instantiate(items.RandomItem(), parent) as UnityEngine.GameObject;
+            GameObject go = Object.Instantiate(items.RandomItem(), parent) as GameObject;
             TSpawned result = go.GetComponent<TSpawned>();
             go.transform.localRotation = rotation;
-            go.transform.localPosition = UnityEngine.Vector3.zero;
+            go.transform.localPosition = Vector3.zero;
             if (!string.Equals(tag, string.Empty))
             {
                 go.tag = tag;
@@ -121,7 +126,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
             return result;
         }
 
-        public TSpawned CreateNewWithParent<TSpawned>(UnityEngine.Transform parent, UnityEngine.Vector3 localPosition) where TSpawned : UnityEngine.MonoBehaviour
+        public TSpawned CreateNewWithParent<TSpawned>(Transform parent, Vector3 localPosition) where TSpawned : MonoBehaviour
         {
             TSpawned result = CreateNewWithParent<TSpawned>(parent);
             // Adds to the zero local position set by the overload above, so it ends up exactly at
@@ -131,7 +136,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
             return result;
         }
 
-        private System.Collections.Generic.List<Spawned> spawned;
+        private List<Spawned> spawned;
 
         /// <summary>
         /// Checks one entry per call, so a full pass takes about Count × 0.5 s; the decrement after
@@ -161,16 +166,16 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
             }
         }
 
-        private System.Collections.Generic.List<UnityEngine.Transform> freePoints;
+        private List<Transform> freePoints;
 
         private int checkIndex = 0;
 
         public class Spawned
         {
-            public UnityEngine.GameObject go;
-            public UnityEngine.Transform point;
+            public GameObject go;
+            public Transform point;
 
-            public Spawned(UnityEngine.GameObject go, UnityEngine.Transform point)
+            public Spawned(GameObject go, Transform point)
             {
                 this.go = go;
                 this.point = point;
@@ -178,7 +183,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
         }
     }
 
-    private UnityEngine.YieldInstruction checkWait = new UnityEngine.WaitForSeconds(0.5f);
+    private YieldInstruction checkWait = new WaitForSeconds(0.5f);
 
     private void Awake()
     {
@@ -194,7 +199,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
     private void Start()
     {
         // Car waypoints are read only in the scene named "game".
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.Equals("game"))
+        if (SceneManager.GetActiveScene().name.Equals("game"))
         {
             if (prefabs.carPointsContainer != null)
             {
@@ -204,7 +209,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
         StartCoroutine(CheckPrefabs());
     }
 
-    private System.Collections.IEnumerator CheckPrefabs()
+    private IEnumerator CheckPrefabs()
     {
         while (true)
         {
@@ -222,7 +227,7 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
     /// <summary>
     /// Returns the first match that casts to T, searching items in list order.
     /// </summary>
-    public T Find<T>(System.Predicate<UnityEngine.Object> match) where T : UnityEngine.Object
+    public T Find<T>(System.Predicate<Object> match) where T : Object
     {
         foreach (GameItem item in items)
         {
@@ -235,9 +240,9 @@ public class GamePrefabs : UnityEngine.MonoBehaviour
         return null;
     }
 
-    public System.Collections.Generic.List<UnityEngine.Object> FindAll(System.Predicate<UnityEngine.Object> match)
+    public List<Object> FindAll(System.Predicate<Object> match)
     {
-        System.Collections.Generic.List<UnityEngine.Object> result = new System.Collections.Generic.List<UnityEngine.Object>();
+        List<Object> result = new List<Object>();
 
         foreach (GameItem item in items)
         {

@@ -1,42 +1,44 @@
+using UnityEngine;
+
 /// <summary>
 /// Shared asset settings for a scene, read through GamePrefabs.Prefabs.
 /// </summary>
-[UnityEngine.CreateAssetMenu(fileName = "GamePrefabs", menuName = "Game prefabs")]
-public class GamePrefabsSO : UnityEngine.ScriptableObject
+[CreateAssetMenu(fileName = "GamePrefabs", menuName = "Game prefabs")]
+public class GamePrefabsSO : ScriptableObject
 {
     [Prefix("Префабы союзников", null, PrefixAttribute.PrefixType.Show)]
     [RequiredAbility(typeof(GetAllysAbility), typeof(SpawnAlliesAbility), typeof(MakeChildAbility))]
     public Bot[] allies;
     [Prefix("Партиклы создания детей", null, PrefixAttribute.PrefixType.Show)]
     [RequiredAbility(typeof(MakeChildAbility))]
-    public UnityEngine.GameObject makeChildParticles;
+    public GameObject makeChildParticles;
 
     [Prefix("Префаб яйца", null, PrefixAttribute.PrefixType.Show)]
     [RequiredAbility(typeof(MakeChildAbility))]
-    public UnityEngine.GameObject egg;
+    public GameObject egg;
 
     [Prefix("Партиклы роста детей", null, PrefixAttribute.PrefixType.Show)]
-    public UnityEngine.GameObject childGrowUpParticles;
+    public GameObject childGrowUpParticles;
 
     [Prefix("Использовать кровь", null, PrefixAttribute.PrefixType.Show)]
     public bool useBlood;
     [Prefix("Партиклы крови", null, PrefixAttribute.PrefixType.Show)]
-    public UnityEngine.GameObject[] bloodParticles;
+    public GameObject[] bloodParticles;
     [Prefix("Метка карты", null, PrefixAttribute.PrefixType.Show)]
-    public UnityEngine.GameObject mapMark;
+    public GameObject mapMark;
     [Prefix("Камера для магазина", null, PrefixAttribute.PrefixType.Show)]
-    public UnityEngine.GameObject mannequinCamera;
+    public GameObject mannequinCamera;
     [Prefix("Бар здоровья противников", null, PrefixAttribute.PrefixType.Show)]
-    public UnityEngine.Canvas canvasHealthBar;
+    public Canvas canvasHealthBar;
     /// <summary>
     /// DestroyManager casts only against these layers to find where dying objects land.
     /// </summary>
     [Prefix("Маска для падений объектов", null, PrefixAttribute.PrefixType.Show)]
-    public UnityEngine.LayerMask onDeathFallLayerMask;
+    public LayerMask onDeathFallLayerMask;
     [Prefix("Контейнер вейпоинтов автомобилей", null, PrefixAttribute.PrefixType.Show)]
-    public UnityEngine.Transform carPointsContainer;
+    public Transform carPointsContainer;
     /// <summary>
     /// Filled at Start from carPointsContainer in the "game" scene, and also editable by hand.
     /// </summary>
-    public UnityEngine.Transform[] carPoints;
+    public Transform[] carPoints;
 }
