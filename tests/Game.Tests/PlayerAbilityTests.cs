@@ -65,12 +65,7 @@ public class PlayerAbilityTests : SceneTest
             friend = Enemy(new Vector3(-0.8f, 0f, 1.5f), Animal.Side.Ally);
             crate = GameScene.Box("Crate", null, new Vector3(0f, 0.5f, 1.5f), Vector3.one * 0.4f, false).gameObject.AddComponent<Breakeable>();
         });
-        System.IO.TextWriter output = Console.Out;
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        Console.SetOut(log);
-        Run(0.5f); // its collisions throw nothing
-        Console.SetOut(output);
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("Exception", Printed(() => Run(0.5f))); // its collisions throw nothing
         GameScene.Click(s.player.GetAbility<AttackAbility>().button);
         Run(0.1f);
         Assert.Equal(90f, Hp(wolf));

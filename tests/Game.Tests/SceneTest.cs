@@ -21,6 +21,16 @@ public abstract class SceneTest
 
     protected static void Axis(string name, float value) { CrossPlatformInputManager.SetAxis(name, value); }
 
+    /// <summary>What the engine prints while the action runs.</summary>
+    protected static string Printed(Action action)
+    {
+        System.IO.TextWriter console = Console.Out;
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        Console.SetOut(output);
+        try { action(); } finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+
     /// <summary>A bot standing at the position, with a model and a character controller or a rigidbody.</summary>
     protected static Bot NewBot(string name, Vector3 position, Animal.Side side, bool rigidbody = false)
     {

@@ -231,11 +231,7 @@ public class ShopTests : SceneTest
 
         Node("Config").AddComponent<ConfigurationVpn>().policy = "https://x.org/policy";
         var opener = Node("Policy").AddComponent<BtnPrivacyPolicy>();
-        var output = new System.IO.StringWriter();
-        var console = System.Console.Out;
-        System.Console.SetOut(output);
-        try { Click(GameScene.Button("Policy", opener.transform, opener.OpenPolicy)); } finally { System.Console.SetOut(console); }
-        Assert.Contains("OpenURL: https://x.org/policy", output.ToString());
+        Assert.Contains("OpenURL: https://x.org/policy", Printed(() => Click(GameScene.Button("Policy", opener.transform, opener.OpenPolicy))));
 
         Run(0.1f);
         Assert.Equal(new[] { ".", "..", "...", "" }.Select(d => "Loading" + d), Enumerable.Range(0, 4).Select(i => { Run(1f); return loading.text; }).ToArray());
